@@ -19,13 +19,11 @@ namespace GalvoTor.App.Views
     /// DashboardPage.xaml-এর জন্য UI লজিক.
     /// </summary>
     [global::WinRT.WinRTRuntimeClassName("Microsoft.UI.Xaml.IUIElementOverrides")]
-    [global::WinRT.WinRTExposedType(typeof(global::WinRT.GalvoTorVtableClasses.GalvoTor_App_Views_OfficeInstallerPageWinRTTypeDetails))]
     public sealed partial class DashboardPage : global::Microsoft.UI.Xaml.Controls.Page, global::Microsoft.UI.Xaml.Markup.IComponentConnector
     {
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.UI.Xaml.Markup.Compiler"," 3.0.0.2606")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::WinRT.WinRTRuntimeClassName("Microsoft.UI.Xaml.Markup.IComponentConnector")]
-        [global::WinRT.WinRTExposedType(typeof(global::WinRT.GalvoTorVtableClasses.GalvoTor_App_Controls_NavMonitorFooter_NavMonitorFooter_obj1_BindingsWinRTTypeDetails))]
         private partial class DashboardPage_obj1_Bindings :
             global::Microsoft.UI.Xaml.Markup.IComponentConnector,
             IDashboardPage_Bindings

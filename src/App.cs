@@ -1,0 +1,115 @@
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.UI.Dispatching;
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Markup;
+using Microsoft.Windows.ApplicationModel.DynamicDependency;
+using GalvoTor.App.Converters;
+using GalvoTor.App.Helpers;
+using GalvoTor.App.Services.Implementations;
+using GalvoTor.App.ViewModels;
+using GalvoTor.Core.Services;
+
+namespace GalvoTor.App;
+
+/// <summary>
+/// Code-only application: no App.xaml, so Main, the resources and the XAML type lookup live here.
+/// </summary>
+public sealed partial class App : Application, IXamlMetadataProvider
+{
+    private static SingleInstanceGuard _guard;
+    private readonly Microsoft.UI.Xaml.XamlTypeInfo.XamlControlsXamlMetaDataProvider _winUi = new();
+    public static IServiceProvider Services { get; } = ConfigureServices();
+
+    public static Window CurrentWindow { get; private set; }
+
+    [STAThread]
+    public static void Main(string[] args)
+    {
+        if (!Bootstrap.TryInitialize(Microsoft.WindowsAppSDK.Release.MajorMinor, Microsoft.WindowsAppSDK.Release.VersionTag,
+                new PackageVersion(Microsoft.WindowsAppSDK.Runtime.Version.UInt64), Bootstrap.InitializeOptions.OnNoMatch_ShowUI, out var hr))
+            Environment.Exit(hr);
+
+        _guard = new SingleInstanceGuard();
+        if (!_guard.IsFirstInstance)
+        {
+            NativeMessage.Warning("GalvoTor", "Ứng dụng đang chạy — chỉ mở được một cửa sổ.");
+            return;
+        }
+
+        if (!AdminHelper.CanOpenApp())
+        {
+            NativeMessage.Warning("GalvoTor", "Chỉ tài khoản quản trị (Administrators) mới mở được ứng dụng.");
+            return;
+        }
+
+        WinRT.ComWrappersSupport.InitializeComWrappers();
+        Start(p =>
+        {
+            SynchronizationContext.SetSynchronizationContext(
+                new DispatcherQueueSynchronizationContext(DispatcherQueue.GetForCurrentThread()));
+            _ = new App();
+        });
+        _guard.Dispose();
+        Bootstrap.Shutdown();
+    }
+
+    private static IServiceProvider ConfigureServices()
+    {
+        var services = new ServiceCollection();
+        services.AddSingleton<IProcessRunner, ProcessRunner>();
+        services.AddSingleton<ISystemConfigService, SystemConfigService>();
+        return services.BuildServiceProvider();
+    }
+
+    protected override void OnLaunched(LaunchActivatedEventArgs args)
+    {
+        Resources.MergedDictionaries.Add(new XamlControlsResources());
+        Resources["BoolToVis"] = new BoolToVisibilityConverter();
+        Resources["StringVis"] = new StringToVisibilityConverter();
+        Resources["CountVis"] = new CountToVisibilityConverter();
+        Resources["InvertBool"] = new InvertBoolConverter();
+        Resources["IndexVis"] = new IndexToVisibilityConverter();
+
+        CurrentWindow = new MainWindow();
+        CurrentWindow.Activate();
+    }
+
+    // Frame.Navigate asks this provider for the page types: no XAML compiler described them.
+    public IXamlType GetXamlType(Type type) =>
+        typeof(Page).IsAssignableFrom(type) && type.Assembly == typeof(App).Assembly
+            ? new PageXamlType(type, _winUi.GetXamlType(typeof(Page)))
+            : _winUi.GetXamlType(type);
+
+    public IXamlType GetXamlType(string fullName)
+    {
+        var type = typeof(App).Assembly.GetType(fullName);
+        return type != null ? GetXamlType(type) : _winUi.GetXamlType(fullName);
+    }
+
+    public XmlnsDefinition[] GetXmlnsDefinitions() => _winUi.GetXmlnsDefinitions();
+
+    /// <summary>Activates one of the app's pages; everything else is the base Page's answer.</summary>
+    private sealed partial class PageXamlType(Type type, IXamlType baseType) : IXamlType
+    {
+        public IXamlType BaseType => baseType;
+        public IXamlType BoxedType => null;
+        public IXamlMember ContentProperty => baseType.ContentProperty;
+        public string FullName => type.FullName;
+        public bool IsArray => false;
+        public bool IsBindable => false;
+        public bool IsCollection => false;
+        public bool IsConstructible => true;
+        public bool IsDictionary => false;
+        public bool IsMarkupExtension => false;
+        public IXamlType ItemType => null;
+        public IXamlType KeyType => null;
+        public Type UnderlyingType => type;
+        public object ActivateInstance() => Activator.CreateInstance(type);
+        public void AddToMap(object instance, object key, object item) => throw new NotSupportedException();
+        public void AddToVector(object instance, object item) => throw new NotSupportedException();
+        public object CreateFromString(string value) => throw new NotSupportedException();
+        public IXamlMember GetMember(string name) => baseType.GetMember(name);
+        public void RunInitializer() { }
+    }
+}
