@@ -59,6 +59,12 @@ public sealed partial class App : Application, IXamlMetadataProvider
         var services = new ServiceCollection();
         services.AddSingleton<IProcessRunner, ProcessRunner>();
         services.AddSingleton<ISystemConfigService, SystemConfigService>();
+        services.AddSingleton<ISystemMonitorService, SystemMonitorService>();
+        services.AddSingleton<IWindowsRepairService, WindowsRepairService>();
+        services.AddSingleton<IQuickFixService, QuickFixService>();
+        services.AddTransient<BitLockerViewModel>();
+        services.AddTransient<WindowsRepairViewModel>();
+        services.AddTransient<NavMonitorViewModel>();
         return services.BuildServiceProvider();
     }
 

@@ -1,6 +1,8 @@
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
+using GalvoTor.App.Controls;
 using GalvoTor.App.Helpers;
+using GalvoTor.App.Views;
 
 namespace GalvoTor.App;
 
@@ -17,6 +19,9 @@ public sealed class MainWindow : Window
         Title = "GalvoTor — Bảo trì Windows";
         _nav.Content = _frame;
         _nav.ItemInvoked += OnItemInvoked;
+        _nav.PaneFooter = new NavMonitorFooter();
+        AddPage("BitLocker", "\uE72E", typeof(BitLockerPage));
+        AddPage("Sửa lỗi Windows", "\uE90F", typeof(WindowsRepairPage));
         Content = _nav;
         WindowIconHelper.Apply(this);
     }
