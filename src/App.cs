@@ -59,6 +59,9 @@ public sealed partial class App : Application, IXamlMetadataProvider
         var services = new ServiceCollection();
         services.AddSingleton<IProcessRunner, ProcessRunner>();
         services.AddSingleton<ISystemConfigService, SystemConfigService>();
+        services.AddSingleton<IPolicyService, PolicyService>();
+        services.AddSingleton<IAdvancedToolsService, AdvancedToolsService>();
+        services.AddTransient<PolicyViewModel>();
         return services.BuildServiceProvider();
     }
 

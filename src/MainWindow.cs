@@ -1,6 +1,7 @@
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using GalvoTor.App.Helpers;
+using GalvoTor.App.Views;
 
 namespace GalvoTor.App;
 
@@ -17,6 +18,8 @@ public sealed class MainWindow : Window
         Title = "GalvoTor — Bảo trì Windows";
         _nav.Content = _frame;
         _nav.ItemInvoked += OnItemInvoked;
+        AddPage("Chính sách", "\uE72E", typeof(PolicyPage));
+        _nav.MenuItems.Add(new NavigationViewItem { Content = "Thiết lập nhanh", Icon = new FontIcon { Glyph = "\uE945" }, Tag = "quicksetup", SelectsOnInvoked = false });
         Content = _nav;
         WindowIconHelper.Apply(this);
     }
@@ -26,7 +29,9 @@ public sealed class MainWindow : Window
 
     private void OnItemInvoked(NavigationView sender, NavigationViewItemInvokedEventArgs args)
     {
-        if (args.InvokedItemContainer?.Tag is Type page && _frame.CurrentSourcePageType != page)
+        if (args.InvokedItemContainer?.Tag is "quicksetup")
+            new QuickSetupWindow().Activate();
+        else if (args.InvokedItemContainer?.Tag is Type page && _frame.CurrentSourcePageType != page)
             _frame.Navigate(page);
     }
 }

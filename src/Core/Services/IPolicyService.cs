@@ -18,6 +18,9 @@ public sealed partial class PolicyItem : ObservableObject
 
     [ObservableProperty] private bool isOn;
 
+    /// <summary>Shown beside the switch; computed, so RefreshVisual raises it.</summary>
+    public string StatusText => IsOn ? "🔒 Đang khóa" : "🔓 Cho phép";
+
     /// <summary>Raises the texts computed from IsOn.</summary>
-    public void RefreshVisual() { }
+    public void RefreshVisual() => OnPropertyChanged(nameof(StatusText));
 }
