@@ -23,6 +23,7 @@ public sealed class AdvancedToolsService(IProcessRunner proc) : IAdvancedToolsSe
 
     public async Task<bool> SetWmicAsync(bool disable, Action<string> log, CancellationToken ct)
     {
+        log = OnCaller(log);
         var args = $"/Online /{(disable ? "Remove" : "Add")}-Capability /CapabilityName:WMIC~~~~ /NoRestart";
         var code = await _proc.RunAsync("dism.exe", args, ct, log).ConfigureAwait(false);
         // 3010: done, a restart finishes it.
@@ -35,6 +36,7 @@ public sealed class AdvancedToolsService(IProcessRunner proc) : IAdvancedToolsSe
 
     public async Task SetVietnamLocaleAsync(Action<string> log)
     {
+        log = OnCaller(log);
         log("▶ Set-Culture vi-VN");
         await RunPowerShellAsync("Set-Culture vi-VN", log).ConfigureAwait(false);
         log("✅ Định dạng khu vực: Việt Nam (vi-VN) — mở lại ứng dụng để thấy đủ.");
@@ -42,6 +44,7 @@ public sealed class AdvancedToolsService(IProcessRunner proc) : IAdvancedToolsSe
 
     public async Task RunQuickToolAsync(string key, Action<string> log)
     {
+        log = OnCaller(log);
         switch (key)
         {
             case "photoviewer":
@@ -100,6 +103,7 @@ public sealed class AdvancedToolsService(IProcessRunner proc) : IAdvancedToolsSe
     /// <summary>Icon 29 (the overlay arrow) becomes shell32's blank icon; Explorer is restarted here.</summary>
     public async Task RemoveShortcutArrowAsync(Action<string> log)
     {
+        log = OnCaller(log);
         using (var key = Registry.LocalMachine.CreateSubKey(ShellIcons, true))
             key.SetValue("29", Path.Combine(Environment.SystemDirectory, "shell32.dll") + ",-50", RegistryValueKind.String);
         log("✅ Đã xóa mũi tên shortcut.");
@@ -108,6 +112,7 @@ public sealed class AdvancedToolsService(IProcessRunner proc) : IAdvancedToolsSe
 
     public async Task RestoreShortcutArrowAsync(Action<string> log)
     {
+        log = OnCaller(log);
         using (var key = Registry.LocalMachine.OpenSubKey(ShellIcons, true))
             key?.DeleteValue("29", false);
         log("✅ Đã khôi phục mũi tên shortcut.");
@@ -116,6 +121,7 @@ public sealed class AdvancedToolsService(IProcessRunner proc) : IAdvancedToolsSe
 
     public async Task CleanKeyboardLayoutsAsync(Action<string> log)
     {
+        log = OnCaller(log);
         // Prints the tag of each language it removes; Vietnamese and English ones stay.
         const string script = """
             $list = Get-WinUserLanguageList
@@ -137,7 +143,13 @@ public sealed class AdvancedToolsService(IProcessRunner proc) : IAdvancedToolsSe
         return Task.CompletedTask;
     }
 
-    public Task<bool> RenameComputerAsync(string newName, Action<string> log) => Task.Run(() =>
+    public Task<bool> RenameComputerAsync(string newName, Action<string> log)
+    {
+        log = OnCaller(log);
+        return Task.Run(() => Rename(newName, log));
+    }
+
+    private static bool Rename(string newName, Action<string> log)
     {
         try
         {
@@ -167,10 +179,11 @@ public sealed class AdvancedToolsService(IProcessRunner proc) : IAdvancedToolsSe
             log("❌ Đổi tên máy: " + ex.Message);
             return false;
         }
-    });
+    }
 
     public async Task RestartExplorerAsync(Action<string> log)
     {
+        log = OnCaller(log);
         log("⏳ Đang khởi động lại Explorer…");
         await _proc.RunAsync("taskkill.exe", "/f /im explorer.exe", default, log).ConfigureAwait(false);
         // Winlogon usually brings the shell back by itself; start it only when it did not.
@@ -186,6 +199,16 @@ public sealed class AdvancedToolsService(IProcessRunner proc) : IAdvancedToolsSe
     {
         await _proc.RunAsync("ie4uinit.exe", "-show", default, log).ConfigureAwait(false);
         await RestartExplorerAsync(log).ConfigureAwait(false);
+    }
+
+    /// <summary>
+    /// Callers pass log callbacks that touch the UI; lines from process threads and from after an
+    /// await go back to the caller's context (in order: the dispatcher queue is first in, first out).
+    /// </summary>
+    private static Action<string> OnCaller(Action<string> log)
+    {
+        var context = SynchronizationContext.Current;
+        return context == null ? log : line => context.Post(_ => log(line), null);
     }
 
     private static void SetDword(RegistryKey root, string path, string name, int value)
