@@ -65,6 +65,9 @@ public sealed partial class App : Application, IXamlMetadataProvider
         services.AddTransient<BitLockerViewModel>();
         services.AddTransient<WindowsRepairViewModel>();
         services.AddTransient<NavMonitorViewModel>();
+        services.AddSingleton<IPolicyService, PolicyService>();
+        services.AddSingleton<IAdvancedToolsService, AdvancedToolsService>();
+        services.AddTransient<PolicyViewModel>();
         return services.BuildServiceProvider();
     }
 

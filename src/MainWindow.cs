@@ -22,6 +22,8 @@ public sealed class MainWindow : Window
         _nav.PaneFooter = new NavMonitorFooter();
         AddPage("BitLocker", "\uE72E", typeof(BitLockerPage));
         AddPage("Sửa lỗi Windows", "\uE90F", typeof(WindowsRepairPage));
+        AddPage("Chính sách", "\uE8D7", typeof(PolicyPage));
+        _nav.MenuItems.Add(new NavigationViewItem { Content = "Thiết lập nhanh", Icon = new FontIcon { Glyph = "\uE945" }, Tag = "quicksetup", SelectsOnInvoked = false });
         Content = _nav;
         WindowIconHelper.Apply(this);
     }
@@ -31,7 +33,9 @@ public sealed class MainWindow : Window
 
     private void OnItemInvoked(NavigationView sender, NavigationViewItemInvokedEventArgs args)
     {
-        if (args.InvokedItemContainer?.Tag is Type page && _frame.CurrentSourcePageType != page)
+        if (args.InvokedItemContainer?.Tag is "quicksetup")
+            new QuickSetupWindow().Activate();
+        else if (args.InvokedItemContainer?.Tag is Type page && _frame.CurrentSourcePageType != page)
             _frame.Navigate(page);
     }
 }
