@@ -59,6 +59,10 @@ public sealed partial class App : Application, IXamlMetadataProvider
         var services = new ServiceCollection();
         services.AddSingleton<IProcessRunner, ProcessRunner>();
         services.AddSingleton<ISystemConfigService, SystemConfigService>();
+        services.AddSingleton<IPreviewFileService, PreviewFileService>();
+        services.AddSingleton<IOutlookToolService, OutlookToolService>();
+        services.AddTransient<PreviewFileViewModel>();
+        services.AddTransient<OutlookToolViewModel>();
         return services.BuildServiceProvider();
     }
 

@@ -19,6 +19,8 @@ public sealed class MainWindow : Window
         _nav.ItemInvoked += OnItemInvoked;
         Content = _nav;
         WindowIconHelper.Apply(this);
+        AddPage("Bỏ chặn file tải về", "\uE785", typeof(Views.PreviewFilePage));
+        AddPage("Dữ liệu Outlook", "\uE715", typeof(Views.OutlookToolPage));
     }
 
     private void AddPage(string caption, string glyph, Type page) =>

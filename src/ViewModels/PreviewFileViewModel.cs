@@ -162,7 +162,12 @@ public sealed partial class PreviewFileViewModel : ObservableObject
             var r = await _svc.ScanAsync(path, Recursive, progress, ct).ConfigureAwait(true);
 
             foreach (var b in r.Blocked)
-                Items.Add(new PreviewFileItem(b));
+            {
+                var item = new PreviewFileItem(b);
+                // Ticking a row by hand must update CanUnblock as Select all / none do.
+                item.PropertyChanged += (_, _) => RefreshCanUnblock();
+                Items.Add(item);
+            }
 
             SummaryText = r.Blocked.Count == 0
                 ? $"Không có file bị block · đã duyệt {r.ScannedFiles:N0} file · {r.Elapsed.TotalSeconds:0.#}s"

@@ -1,0 +1,40 @@
+using GalvoTor.App.Helpers;
+using GalvoTor.App.ViewModels;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Controls;
+using Windows.ApplicationModel.DataTransfer;
+using Windows.Storage.Pickers;
+
+namespace GalvoTor.App.Views;
+
+public sealed partial class PreviewFilePage : Page
+{
+    private TextBox PathBox;
+    public PreviewFileViewModel Vm { get; } = App.Services.GetRequiredService<PreviewFileViewModel>();
+
+    public PreviewFilePage()
+    {
+        XamlLoader.Load(this, "Views/PreviewFilePage.xaml");
+        DataContext = Vm;
+    }
+
+    private async void Paste_Click(object sender, RoutedEventArgs e)
+    {
+        var content = Clipboard.GetContent();
+        if (content.Contains(StandardDataFormats.Text))
+            Vm.SetTargetFromUi(await content.GetTextAsync());
+    }
+
+    private void Apply_Click(object sender, RoutedEventArgs e) => Vm.SetTargetFromUi(PathBox.Text);
+
+    private async void Browse_Click(object sender, RoutedEventArgs e)
+    {
+        var picker = new FolderPicker();
+        picker.FileTypeFilter.Add("*");
+        WinRT.Interop.InitializeWithWindow.Initialize(picker, WinRT.Interop.WindowNative.GetWindowHandle(App.CurrentWindow));
+        var folder = await picker.PickSingleFolderAsync();
+        if (folder != null)
+            Vm.SetTargetFromUi(folder.Path);
+    }
+}
