@@ -68,6 +68,10 @@ public sealed partial class App : Application, IXamlMetadataProvider
         services.AddSingleton<IPolicyService, PolicyService>();
         services.AddSingleton<IAdvancedToolsService, AdvancedToolsService>();
         services.AddTransient<PolicyViewModel>();
+        services.AddSingleton<IPreviewFileService, PreviewFileService>();
+        services.AddSingleton<IOutlookToolService, OutlookToolService>();
+        services.AddTransient<PreviewFileViewModel>();
+        services.AddTransient<OutlookToolViewModel>();
         return services.BuildServiceProvider();
     }
 

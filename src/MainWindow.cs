@@ -20,9 +20,11 @@ public sealed class MainWindow : Window
         _nav.Content = _frame;
         _nav.ItemInvoked += OnItemInvoked;
         _nav.PaneFooter = new NavMonitorFooter();
-        AddPage("BitLocker", "\uE72E", typeof(BitLockerPage));
-        AddPage("Sửa lỗi Windows", "\uE90F", typeof(WindowsRepairPage));
         AddPage("Chính sách", "\uE8D7", typeof(PolicyPage));
+        AddPage("BitLocker", "\uE72E", typeof(BitLockerPage));
+        AddPage("Dữ liệu Outlook", "\uE715", typeof(OutlookToolPage));
+        AddPage("Bỏ chặn file tải về", "\uE785", typeof(PreviewFilePage));
+        AddPage("Sửa lỗi Windows", "\uE90F", typeof(WindowsRepairPage));
         _nav.MenuItems.Add(new NavigationViewItem { Content = "Thiết lập nhanh", Icon = new FontIcon { Glyph = "\uE945" }, Tag = "quicksetup", SelectsOnInvoked = false });
         Content = _nav;
         WindowIconHelper.Apply(this);
