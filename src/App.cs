@@ -59,6 +59,7 @@ public sealed partial class App : Application, IXamlMetadataProvider
         var services = new ServiceCollection();
         services.AddSingleton<IProcessRunner, ProcessRunner>();
         services.AddSingleton<ISystemConfigService, SystemConfigService>();
+        services.AddTransient<SystemConfigViewModel>();
         return services.BuildServiceProvider();
     }
 

@@ -12,19 +12,19 @@ public sealed partial class SystemConfigViewModel : ObservableObject
     /// work need to be marshaled there first.
     /// </summary>
     [ObservableProperty]
-    public partial string CleanGroupAdvStat { get; set; } = "CleanGroupAdvStat";
+    public partial string CleanGroupAdvStat { get; set; } = "Chưa quét";
     [ObservableProperty]
-    public partial string CleanGroupAppStat { get; set; } = "CleanGroupAppStat";
+    public partial string CleanGroupAppStat { get; set; } = "Chưa quét";
     [ObservableProperty]
-    public partial string CleanGroupDevStat { get; set; } = "CleanGroupDevStat";
+    public partial string CleanGroupDevStat { get; set; } = "Chưa quét";
     [ObservableProperty]
-    public partial string CleanGroupMaintenanceStat { get; set; } = "CleanGroupMaintenanceStat";
+    public partial string CleanGroupMaintenanceStat { get; set; } = "Chưa quét";
     [ObservableProperty]
-    public partial string CleanGroupScanStat { get; set; } = "CleanGroupScanStat";
+    public partial string CleanGroupScanStat { get; set; } = "Chưa quét";
     [ObservableProperty]
     public partial bool ShowRiskyCleanItems { get; set; }
     [ObservableProperty]
-    public partial string CleanRiskHint { get; set; } = "CleanRiskHint";
+    public partial string CleanRiskHint { get; set; } = "Chỉ hiện mục an toàn";
     [ObservableProperty]
     public partial int HiddenRiskyInGroup { get; set; }
     [ObservableProperty]
@@ -38,19 +38,19 @@ public sealed partial class SystemConfigViewModel : ObservableObject
     [ObservableProperty]
     public partial double CleanProgressValue { get; set; }
     [ObservableProperty]
-    public partial string CleanProgressText { get; set; } = "CleanProgressText";
+    public partial string CleanProgressText { get; set; } = "Chọn mục rồi bấm Dọn dẹp";
     [ObservableProperty]
-    public partial string CleanPhaseTitle { get; set; } = "CleanPhaseTitle";
+    public partial string CleanPhaseTitle { get; set; } = "Sẵn sàng dọn dẹp";
     [ObservableProperty]
-    public partial string CleanCurrentItem { get; set; } = "CleanCurrentItem";
+    public partial string CleanCurrentItem { get; set; } = "Chưa chạy";
     [ObservableProperty]
-    public partial string CleanCurrentPath { get; set; } = "CleanCurrentPath";
+    public partial string CleanCurrentPath { get; set; } = "";
     [ObservableProperty]
-    public partial string CleanFreedText { get; set; } = "CleanFreedText";
+    public partial string CleanFreedText { get; set; } = "0 B";
     [ObservableProperty]
-    public partial string CleanItemFreedText { get; set; } = "CleanItemFreedText";
+    public partial string CleanItemFreedText { get; set; } = "";
     [ObservableProperty]
-    public partial string CleanEtaHint { get; set; } = "CleanEtaHint";
+    public partial string CleanEtaHint { get; set; } = "";
     /// <summary>
     /// Starts as "Ready." before any action writes to the log.
     /// </summary>
@@ -64,19 +64,19 @@ public sealed partial class SystemConfigViewModel : ObservableObject
     [ObservableProperty]
     public partial bool IsBusy { get; set; }
     [ObservableProperty]
-    public partial string DriverDir { get; set; } = "DriverDir";
+    public partial string DriverDir { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "DriverBackup");
     [ObservableProperty]
-    public partial string DriverCountText { get; set; } = "DriverCountText";
+    public partial string DriverCountText { get; set; } = "Chưa liệt kê driver";
     [ObservableProperty]
-    public partial string DriverHint { get; set; } = "DriverHint";
+    public partial string DriverHint { get; set; } = "Sao lưu: pnputil /export-driver vào thư mục trên · Khôi phục: pnputil /add-driver từ thư mục đó";
     [ObservableProperty]
-    public partial string BloatSearch { get; set; } = "BloatSearch";
+    public partial string BloatSearch { get; set; } = "";
     [ObservableProperty]
-    public partial string BloatFilter { get; set; } = "BloatFilter";
+    public partial string BloatFilter { get; set; } = "recommended";
     [ObservableProperty]
-    public partial string BloatStats { get; set; } = "BloatStats";
+    public partial string BloatStats { get; set; } = "Chưa tải danh sách ứng dụng Store";
     [ObservableProperty]
-    public partial string BloatSelectionPreview { get; set; } = "BloatSelectionPreview";
+    public partial string BloatSelectionPreview { get; set; } = "Chưa chọn ứng dụng nào";
     /// <summary>
     /// False by default, so removal is permanent only when turned on.
     /// </summary>
@@ -85,11 +85,11 @@ public sealed partial class SystemConfigViewModel : ObservableObject
     [ObservableProperty]
     public partial bool IsRemovingBloat { get; set; }
     [ObservableProperty]
-    public partial string AppSearch { get; set; } = "AppSearch";
+    public partial string AppSearch { get; set; } = "";
     [ObservableProperty]
-    public partial string InstalledCountText { get; set; } = "InstalledCountText";
+    public partial string InstalledCountText { get; set; } = "Chưa tải danh sách ứng dụng";
     [ObservableProperty]
-    public partial string LeftoverFilter { get; set; } = "LeftoverFilter";
+    public partial string LeftoverFilter { get; set; } = "all";
     [ObservableProperty]
-    public partial string LeftoverStatsText { get; set; } = "LeftoverStatsText";
+    public partial string LeftoverStatsText { get; set; } = "Chọn app → Quét tàn dư Registry & Files";
 }
