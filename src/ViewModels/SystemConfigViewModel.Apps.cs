@@ -213,7 +213,7 @@ public sealed partial class SystemConfigViewModel
         LeftoverFileCount = Leftovers.Count - LeftoverRegCount;
         HasLeftovers = Leftovers.Count > 0;
         if (HasLeftovers)
-            LeftoverStatsText = $"{LeftoverRegCount} khóa Registry · {LeftoverFileCount} thư mục ({ByteSize.Text(Leftovers.Sum(i => i.SizeBytes))}) · đã chọn {Leftovers.Count(i => i.IsSelected)}";
+            LeftoverStatsText = $"{LeftoverRegCount} khóa Registry · {LeftoverFileCount} thư mục ({ByteSize.Text(Leftovers.Sum(i => i.SizeBytes))})";
     }
 
     [RelayCommand]
@@ -270,11 +270,12 @@ public sealed partial class SystemConfigViewModel
         CleanProgressText = $"Xóa {sel.Count} mục tàn dư";
         try
         {
-            var n = await _sys.DeleteLeftoversAsync(sel, LogSink());
-            foreach (var i in sel) Leftovers.Remove(i);
+            var gone = await _sys.DeleteLeftoversAsync(sel, LogSink());
+            foreach (var i in gone) Leftovers.Remove(i);
             RefreshVisibleLeftovers();
-            CleanFreedText = $"{n} mục";
-            AppendLog($"✅ Đã xóa {n}/{sel.Count} mục tàn dư");
+            if (Leftovers.Count == 0) LeftoverStatsText = "Đã xóa hết tàn dư";
+            CleanFreedText = $"{gone.Count} mục";
+            AppendLog($"{(gone.Count == sel.Count ? "✅" : "⚠️")} Đã xóa {gone.Count}/{sel.Count} mục tàn dư");
         }
         catch (Exception ex)
         {

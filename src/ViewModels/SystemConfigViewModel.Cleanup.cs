@@ -213,6 +213,7 @@ public sealed partial class SystemConfigViewModel
         CleanFreedText = "0 B";
         CleanItemFreedText = "";
         CleanEtaHint = "";
+        CleanProgressText = $"0/{targets.Count} mục";
         AppendLog($"▶ {phaseTitle}: {targets.Count} mục");
         long freed = 0;
         var sw = Stopwatch.StartNew();
@@ -276,6 +277,11 @@ public sealed partial class SystemConfigViewModel
         }
         catch (Exception ex)
         {
+            var step = CleanActivitySteps[done];
+            step.IsActive = false;
+            step.StateGlyph = "✕";
+            step.StateLabel = "Lỗi";
+            step.ResultText = ex.Message;
             CleanPhaseTitle = "Dọn dẹp bị lỗi";
             AppendLog($"❌ Lỗi khi dọn: {ex.Message}");
         }

@@ -31,6 +31,6 @@ public partial interface ISystemConfigService
     Task<IReadOnlyList<LeftoverItem>> ScanLeftoversAsync(InstalledApp app, CancellationToken ct);
     /// <summary>Runs the app's uninstaller (quiet when the key allows it); returns its exit code, -1 when none ran.</summary>
     Task<int> UninstallAsync(InstalledApp app, Action<string> log);
-    /// <summary>Deletes the keys and folders; returns how many went.</summary>
-    Task<int> DeleteLeftoversAsync(IReadOnlyList<LeftoverItem> items, Action<string> log);
+    /// <summary>Deletes the keys and folders; returns the ones that went.</summary>
+    Task<IReadOnlyList<LeftoverItem>> DeleteLeftoversAsync(IReadOnlyList<LeftoverItem> items, Action<string> log);
 }

@@ -267,7 +267,7 @@ public sealed partial class SystemConfigService
     {
         var sb = new StringBuilder();
         var code = await RunPowerShellAsync(
-            "[Console]::OutputEncoding=[Text.Encoding]::UTF8; Get-AppxPackage -AllUsers | Select-Object Name,PackageFullName,PublisherId," +
+            "Get-AppxPackage -AllUsers | Select-Object Name,PackageFullName,PublisherId," +
             "@{n='Version';e={\"$($_.Version)\"}},NonRemovable,IsFramework,@{n='SignatureKind';e={\"$($_.SignatureKind)\"}} | ConvertTo-Json -Compress",
             l => sb.AppendLine(l), ct).ConfigureAwait(false);
         if (code != 0)
@@ -283,7 +283,7 @@ public sealed partial class SystemConfigService
         string Q(string s) => "'" + s.Replace("'", "''") + "'";
         var script = "$ErrorActionPreference='Stop'; try { Remove-AppxPackage -Package " + Q(app.PackageFullName) + " -AllUsers; ";
         if (provisioned)
-            script += "Get-AppxProvisionedPackage -Online | Where-Object DisplayName -eq " + Q(app.Name) + " | Remove-AppxProvisionedPackage -Online -AllUsers | Out-Null; ";
+            script += "Get-AppxProvisionedPackage -Online | Where-Object DisplayName -eq " + Q(app.Name) + " | Remove-AppxProvisionedPackage -Online | Out-Null; ";
         script += "} catch { Write-Output $_.Exception.Message; exit 1 }";
         var code = await RunPowerShellAsync(script, l => log("   " + l), CancellationToken.None).ConfigureAwait(false);
         log(code == 0 ? $"✅ Đã gỡ {app.Name}{(provisioned ? " (cả gói cài sẵn)" : "")}" : $"❌ Không gỡ được {app.Name}");
@@ -350,7 +350,7 @@ public sealed partial class SystemConfigService
         if (uninstall.Contains("msiexec", StringComparison.OrdinalIgnoreCase) && guid.Success)
             return ("msiexec.exe", $"/x {guid.Value} /qn /norestart");
         var (file, args) = SplitCommand(uninstall);
-        var exe = Path.GetFileName(file).ToLowerInvariant();
+        var exe = file[(file.LastIndexOfAny(['\\', '/']) + 1)..].ToLowerInvariant();
         if (exe.StartsWith("unins") && !args.Contains("/VERYSILENT", StringComparison.OrdinalIgnoreCase))
             args = (args + " /VERYSILENT /SUPPRESSMSGBOXES /NORESTART").Trim();
         else if (exe.StartsWith("uninst") && !Regex.IsMatch(args, @"(^|\s)/S(\s|$)"))
@@ -503,9 +503,9 @@ public sealed partial class SystemConfigService
         return hiveKey != null && sub.Length > 0;
     }
 
-    public Task<int> DeleteLeftoversAsync(IReadOnlyList<LeftoverItem> items, Action<string> log) => Task.Run(() =>
+    public Task<IReadOnlyList<LeftoverItem>> DeleteLeftoversAsync(IReadOnlyList<LeftoverItem> items, Action<string> log) => Task.Run<IReadOnlyList<LeftoverItem>>(() =>
     {
-        var deleted = 0;
+        var deleted = new List<LeftoverItem>();
         foreach (var item in items)
         {
             try
@@ -516,7 +516,7 @@ public sealed partial class SystemConfigService
                     using (hiveKey) hiveKey.DeleteSubKeyTree(sub, false);
                 }
                 else if (Directory.Exists(item.Path)) Directory.Delete(item.Path, true);
-                deleted++;
+                deleted.Add(item);
                 log($"🗑 {item.Path}");
             }
             catch (Exception e)
