@@ -11,6 +11,8 @@ namespace GalvoTor.App.ViewModels;
 public sealed partial class SystemConfigViewModel
 {
     private CancellationTokenSource _cleanCts;
+    private List<CleanTarget> _pendingClean = [];
+    private string _pendingCleanTitle = "";
 
     public ObservableCollection<CleanTarget> CleanTargets { get; } = [];
     public ObservableCollection<CleanTarget> VisibleCleanTargets { get; } = [];
@@ -117,9 +119,10 @@ public sealed partial class SystemConfigViewModel
 
     /// <summary>Step 1 of "Dọn dẹp": show what will be deleted.</summary>
     [RelayCommand]
-    private void PrepareClean()
+    private void PrepareClean() => AskCleanConfirm(SelectedCleanTargets(), "Đang dọn dẹp hệ thống");
+
+    private void AskCleanConfirm(List<CleanTarget> targets, string title)
     {
-        var targets = SelectedCleanTargets();
         if (targets.Count == 0)
         {
             AppendLog("⚠️ Chưa chọn mục nào để dọn.");
@@ -131,6 +134,8 @@ public sealed partial class SystemConfigViewModel
             + (info.RiskyCount + info.ModerateCount > 0 ? $" · {info.RiskyCount} rủi ro, {info.ModerateCount} cần cân nhắc" : "")
             + (info.AppsToKill.Count > 0 ? $"\nSẽ đóng: {string.Join(", ", info.AppsToKill)}" : "");
         CleanConfirmWarnings = string.Join("\n", info.RiskWarnings.Select(w => "⚠️ " + w));
+        _pendingClean = targets;
+        _pendingCleanTitle = title;
         ShowCleanConfirm = true;
     }
 
@@ -141,7 +146,7 @@ public sealed partial class SystemConfigViewModel
     private async Task ConfirmCleanAsync()
     {
         ShowCleanConfirm = false;
-        await RunCleanAsync(SelectedCleanTargets(), "Đang dọn dẹp hệ thống");
+        await RunCleanAsync(_pendingClean, _pendingCleanTitle);
     }
 
     [RelayCommand]
@@ -172,10 +177,10 @@ public sealed partial class SystemConfigViewModel
     private async Task CleanAppCacheAsync() =>
         await RunCleanAsync(AppCacheTargets(signOut: false), "Đang dọn cache ứng dụng");
 
-    /// <summary>Deletes the selected apps' data folders too: they sign out and start fresh.</summary>
+    /// <summary>Deletes the selected apps' data folders too (they sign out and start fresh), after confirmation.</summary>
     [RelayCommand]
-    private async Task ClearAppDataSignOutAsync() =>
-        await RunCleanAsync(AppCacheTargets(signOut: true), "Đang xóa dữ liệu & đăng xuất ứng dụng");
+    private void ClearAppDataSignOut() =>
+        AskCleanConfirm(AppCacheTargets(signOut: true), "Đang xóa dữ liệu & đăng xuất ứng dụng");
 
     private List<CleanTarget> AppCacheTargets(bool signOut) =>
         AppCacheGroups.Where(g => g.IsSelected).Select(g => new CleanTarget
@@ -184,6 +189,7 @@ public sealed partial class SystemConfigViewModel
             Name = signOut ? g.Name + " (dữ liệu & đăng nhập)" : g.Name + " (cache)",
             Group = "app",
             Risk = signOut ? CleanRisk.Moderate : CleanRisk.Safe,
+            Warning = signOut ? "Ứng dụng sẽ bị đăng xuất, phiên và dữ liệu cục bộ bị xóa" : "",
             Paths = signOut ? [.. g.CachePaths, .. g.DataPaths] : g.CachePaths,
             AppsToKill = g.Processes,
             SizeBytes = signOut ? -1 : g.SizeBytes,
