@@ -72,6 +72,7 @@ public sealed partial class App : Application, IXamlMetadataProvider
         services.AddSingleton<IOutlookToolService, OutlookToolService>();
         services.AddTransient<PreviewFileViewModel>();
         services.AddTransient<OutlookToolViewModel>();
+        services.AddTransient<SystemConfigViewModel>();
         return services.BuildServiceProvider();
     }
 
