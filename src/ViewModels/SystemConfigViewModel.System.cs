@@ -229,6 +229,7 @@ public sealed partial class SystemConfigViewModel
         {
             AppendLog($"⚠️ Không đọc được USBSTOR: {ex.Message}");
         }
+        ReadQuickAssistStatus();
         return firewall.Count > 0;
     });
 
