@@ -17,6 +17,7 @@ public sealed class MainWindow : Window
         Title = "GalvoTor — Bảo trì Windows";
         _nav.Content = _frame;
         _nav.ItemInvoked += OnItemInvoked;
+        AddPage("Cấu hình hệ thống", "\uE713", typeof(Views.SystemConfigPage));
         Content = _nav;
         WindowIconHelper.Apply(this);
     }
