@@ -30,7 +30,8 @@ public sealed partial class SystemConfigPage
     private TextBlock SecurityTamperText, SecurityFirewallText, SecurityDefenderText;
     private ItemsControl CleanActivityList, AppCacheGroupList;
     private ProgressBar CleanProgressBar, CleanTabProgressBar;
-    private ScrollViewer TabContent0, TabContent1, TabContent2, TabContent3, TabContent4, TabContent5, TabContent6;
+    private ScrollViewer TabContent0, TabContent1, TabContent3, TabContent4, TabContent5, TabContent6;
+    private Grid TabContent2;
     private Button ClearLogButton, OpenCpuLookupButton, OpenDriverSearchButton, OpenControlPanelButton;
     private Button ClearInstallHistoryButton, ClearAppDataSignOutButton;
     private Button SelectAllAppCacheButton, DeselectAllAppCacheButton, CleanAppCacheButton;
@@ -49,6 +50,12 @@ public sealed partial class SystemConfigPage
         DataContext = Vm;
         Bindings.Initialize();
         InitializeVmBindings();
+    }
+
+    private void Tab_ItemClick(object sender, ItemClickEventArgs e)
+    {
+        if (e.ClickedItem is ConfigTab tab)
+            Vm.SelectedTabIndex = tab.Index;
     }
 
     public void Connect(int connectionId, object target) => ((IComponentConnector)Bindings).Connect(connectionId, target);
@@ -97,7 +104,13 @@ public sealed partial class SystemConfigPage
             bindingsTracking.UpdatePropertyChangedListener(dataRoot_Vm);
         }
 
-        public void Connect(int connectionId, object target)
+        private void Tab_ItemClick(object sender, ItemClickEventArgs e)
+    {
+        if (e.ClickedItem is ConfigTab tab)
+            Vm.SelectedTabIndex = tab.Index;
+    }
+
+    public void Connect(int connectionId, object target)
         {
             var vm = dataRoot_Vm;
             switch (connectionId)
