@@ -104,13 +104,7 @@ public sealed partial class SystemConfigPage
             bindingsTracking.UpdatePropertyChangedListener(dataRoot_Vm);
         }
 
-        private void Tab_ItemClick(object sender, ItemClickEventArgs e)
-    {
-        if (e.ClickedItem is ConfigTab tab)
-            Vm.SelectedTabIndex = tab.Index;
-    }
-
-    public void Connect(int connectionId, object target)
+        public void Connect(int connectionId, object target)
         {
             var vm = dataRoot_Vm;
             switch (connectionId)

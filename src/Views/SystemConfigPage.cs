@@ -18,7 +18,6 @@ using Microsoft.UI.Xaml.Navigation;
 using System;
 using System.Collections.ObjectModel;
 using GalvoTor.App;
-using GalvoTor.App.Controls;
 using GalvoTor.App.Views;
 using GalvoTor.Core;
 using GalvoTor.Core.Models;
