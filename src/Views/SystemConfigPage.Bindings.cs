@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Reflection;
 using System.Windows.Input;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.UI.Xaml;
@@ -106,115 +107,21 @@ public sealed partial class SystemConfigPage
 
         public void Connect(int connectionId, object target)
         {
+            // Each obj<N> element goes to its typed field, as the generated switch would do.
+            GetType().GetField("obj" + connectionId, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(this, target);
             var vm = dataRoot_Vm;
+            // TwoWay: the inputs the commands read write back to the view model.
             switch (connectionId)
             {
-                case 55: obj55 = (ContentControl)target; break;
-                case 56: obj56 = (Button)target; break;
-                case 57: obj57 = (Button)target; break;
-                case 58: obj58 = (TextBlock)target; break;
-                case 59: obj59 = (Button)target; break;
-                case 60: obj60 = (Button)target; break;
-                case 61: obj61 = (Button)target; break;
-                case 62: obj62 = (Button)target; break;
-                case 63: obj63 = (Button)target; break;
-                case 64: obj64 = (Button)target; break;
-                case 65: obj65 = (Button)target; break;
-                case 66: obj66 = (Button)target; break;
-                case 67: obj67 = (Button)target; break;
-                // TwoWay: the inputs the commands read write back to the view model.
-                case 68: obj68 = (TextBox)target; obj68.TextChanged += (_, _) => vm.StaticIp = obj68.Text; break;
-                case 69: obj69 = (TextBox)target; obj69.TextChanged += (_, _) => vm.StaticPrefix = obj69.Text; break;
-                case 70: obj70 = (TextBox)target; obj70.TextChanged += (_, _) => vm.StaticGateway = obj70.Text; break;
-                case 71: obj71 = (TextBlock)target; break;
-                case 72:
-                    obj72 = (NumberBox)target;
-                    obj72.ValueChanged += (s, _) => { if (!double.IsNaN(s.Value)) vm.VirtualRamInitialMb = (int)s.Value; };
-                    break;
-                case 73:
-                    obj73 = (NumberBox)target;
-                    obj73.ValueChanged += (s, _) => { if (!double.IsNaN(s.Value)) vm.VirtualRamMaxMb = (int)s.Value; };
-                    break;
-                case 74: obj74 = (Button)target; break;
-                case 75: obj75 = (Button)target; break;
-                case 76: obj76 = (Button)target; break;
-                case 77: obj77 = (Button)target; break;
-                case 78: obj78 = (Button)target; break;
-                case 79: obj79 = (Button)target; break;
-                case 80: obj80 = (Button)target; break;
-                case 81: obj81 = (Button)target; break;
-                case 82: obj82 = (Button)target; break;
-                case 83: obj83 = (Button)target; break;
-                case 85: obj85 = (TextBlock)target; break;
-                case 86: obj86 = (StackPanel)target; break;
-                case 87: obj87 = (StackPanel)target; break;
-                case 88: obj88 = (StackPanel)target; break;
-                case 89: obj89 = (Button)target; break;
-                case 90: obj90 = (Button)target; break;
-                case 91: obj91 = (TextBox)target; obj91.TextChanged += (_, _) => vm.NewComputerName = obj91.Text; break;
-                case 93: obj93 = (TextBox)target; obj93.TextChanged += (_, _) => vm.ManualDateText = obj93.Text; break;
-                case 94: obj94 = (Button)target; break;
-                case 95: obj95 = (Button)target; break;
-                case 96: obj96 = (Button)target; break;
-                case 97: obj97 = (Button)target; break;
-                case 98: obj98 = (TextBlock)target; break;
-                case 99: obj99 = (ItemsControl)target; break;
-                case 100: obj100 = (ItemsControl)target; break;
-                case 101: obj101 = (Button)target; break;
-                case 102: obj102 = (Button)target; break;
-                case 103: obj103 = (Button)target; break;
-                case 104: obj104 = (Button)target; break;
-                case 105: obj105 = (Button)target; break;
-                case 106: obj106 = (Button)target; break;
-                case 107: obj107 = (Button)target; break;
-                case 108: obj108 = (Button)target; break;
-                case 109: obj109 = (ItemsControl)target; break;
-                case 110: obj110 = (Button)target; break;
-                case 111: obj111 = (Button)target; break;
-                case 112: obj112 = (Button)target; break;
-                case 113: obj113 = (TextBox)target; obj113.TextChanged += (_, _) => vm.DriverDir = obj113.Text; break;
-                case 115: obj115 = (Button)target; break;
-                case 123: obj123 = (Button)target; break;
-                case 124: obj124 = (TextBlock)target; break;
-                case 125: obj125 = (TextBlock)target; break;
-                case 126: obj126 = (TextBlock)target; break;
-                case 127: obj127 = (ItemsControl)target; break;
-                case 133: obj133 = (ItemsControl)target; break;
-                case 142: obj142 = (Run)target; break;
-                case 143: obj143 = (Run)target; break;
-                case 144: obj144 = (TextBlock)target; break;
-                case 145: obj145 = (TextBlock)target; break;
-                case 146: obj146 = (TextBlock)target; break;
-                case 147: obj147 = (TextBlock)target; break;
-                case 148: obj148 = (TextBlock)target; break;
-                case 149: obj149 = (TextBlock)target; break;
-                case 150: obj150 = (TextBlock)target; break;
-                case 151: obj151 = (TextBlock)target; break;
-                case 152: obj152 = (Button)target; break;
-                case 153: obj153 = (TextBlock)target; break;
-                case 154: obj154 = (StackPanel)target; break;
-                case 155: obj155 = (StackPanel)target; break;
-                case 156: obj156 = (ItemsControl)target; break;
-                case 164: obj164 = (Button)target; break;
-                case 165: obj165 = (Button)target; break;
-                case 167: obj167 = (Button)target; break;
-                case 168: obj168 = (Button)target; break;
-                case 169: obj169 = (Button)target; break;
-                case 171: obj171 = (TextBlock)target; break;
-                case 172: obj172 = (TextBlock)target; break;
-                case 173: obj173 = (TextBlock)target; break;
-                case 174: obj174 = (TextBlock)target; break;
-                case 176: obj176 = (Button)target; break;
-                case 181: obj181 = (TextBlock)target; break;
-                case 182: obj182 = (TextBlock)target; break;
-                case 183: obj183 = (TextBlock)target; break;
-                case 184:
-                    obj184 = (ListView)target;
-                    obj184.SelectionChanged += (_, _) => vm.SelectedApp = obj184.SelectedItem as InstalledApp;
-                    break;
-                case 195: obj195 = (ProgressRing)target; break;
-                case 224: obj224 = (ProgressRing)target; break;
-                case 271: obj271 = (ProgressRing)target; break;
+                case 68: obj68.TextChanged += (_, _) => vm.StaticIp = obj68.Text; break;
+                case 69: obj69.TextChanged += (_, _) => vm.StaticPrefix = obj69.Text; break;
+                case 70: obj70.TextChanged += (_, _) => vm.StaticGateway = obj70.Text; break;
+                case 72: obj72.ValueChanged += (s, _) => { if (!double.IsNaN(s.Value)) vm.VirtualRamInitialMb = (int)s.Value; }; break;
+                case 73: obj73.ValueChanged += (s, _) => { if (!double.IsNaN(s.Value)) vm.VirtualRamMaxMb = (int)s.Value; }; break;
+                case 91: obj91.TextChanged += (_, _) => vm.NewComputerName = obj91.Text; break;
+                case 93: obj93.TextChanged += (_, _) => vm.ManualDateText = obj93.Text; break;
+                case 113: obj113.TextChanged += (_, _) => vm.DriverDir = obj113.Text; break;
+                case 184: obj184.SelectionChanged += (_, _) => vm.SelectedApp = obj184.SelectedItem as InstalledApp; break;
             }
         }
 
