@@ -20,6 +20,7 @@ public sealed class MainWindow : Window
         _nav.Content = _frame;
         _nav.ItemInvoked += OnItemInvoked;
         _nav.PaneFooter = new NavMonitorFooter();
+        AddPage("Cấu hình hệ thống", "\uE713", typeof(SystemConfigPage));
         AddPage("Chính sách", "\uE8D7", typeof(PolicyPage));
         AddPage("BitLocker", "\uE72E", typeof(BitLockerPage));
         AddPage("Dữ liệu Outlook", "\uE715", typeof(OutlookToolPage));
