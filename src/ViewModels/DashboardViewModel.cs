@@ -3,6 +3,10 @@ using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Principal;
+using System.Diagnostics.CodeAnalysis;
+using System.Net.NetworkInformation;
+using System.Timers;
+using Microsoft.Win32;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
@@ -37,8 +41,8 @@ public sealed partial class DashboardViewModel : ObservableObject
     public ObservableCollection<DiskUsage> Disks { get; } = new();
     public ObservableCollection<DiskVolumeGroup> DiskGroups { get; } = new();
     /// <summary>
-    /// Holds the CPU samples for the history chart; HistoryLength gives its intended size of 60
-    /// points, but the list itself does not enforce that cap.
+    /// Holds the CPU samples for the history chart; the monitor tick keeps it at HistoryLength (60)
+    /// points by dropping the oldest.
     /// </summary>
     public List<double> CpuHistory { get; } = new();
     public const int HistoryLength = 60;
@@ -211,7 +215,7 @@ public sealed partial class DashboardViewModel : ObservableObject
     [ObservableProperty] private bool showHwRealtimeHint;
     [ObservableProperty] private string hwRealtimeHint = "";
     [ObservableProperty] private string devEnvActionText = "";
-    [ObservableProperty] private string exportReportText = "";
+    [ObservableProperty] private string exportReportText = "📄 Xuất báo cáo";
     /// <summary>
     /// Set once hardware sensors have produced a reading; _hwNeedsLibrary records that sensor
     /// access depends on the support library being installed.
