@@ -59,6 +59,15 @@ public sealed partial class App : Application, IXamlMetadataProvider
         var services = new ServiceCollection();
         services.AddSingleton<IProcessRunner, ProcessRunner>();
         services.AddSingleton<ISystemConfigService, SystemConfigService>();
+        services.AddSingleton<IRamBatteryService, RamBatteryService>();
+        services.AddSingleton<ISystemInfoService, SystemInfoService>();
+        services.AddSingleton<ILicenseService, LicenseService>();
+        services.AddSingleton<IPowerPlanService, PowerPlanService>();
+        services.AddSingleton<ISystemReportService, SystemReportService>();
+        services.AddSingleton<ISystemDashboardService, SystemDashboardService>();
+        services.AddSingleton<IPawnIoService, PawnIoService>();
+        services.AddSingleton<IHardwareMonitorService, HardwareMonitorService>();
+        services.AddTransient<DashboardViewModel>();
         return services.BuildServiceProvider();
     }
 
