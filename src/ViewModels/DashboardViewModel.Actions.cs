@@ -26,61 +26,33 @@ public sealed partial class DashboardViewModel
 
     [RelayCommand] private void OpenEnvironmentVariables() => _ = LaunchAsync("rundll32.exe", "sysdm.cpl,EditEnvironmentVariables");
 
-    private async Task LaunchAsync(string file, string args)
-    {
-        try
-        {
-            await _dash.LaunchAsync(file, args);
-        }
-        catch (Exception ex)
-        {
-            AlertText = $"❌ Không mở được {file}: {ex.Message}";
-            HasAlert = true;
-        }
-    }
+    private Task LaunchAsync(string file, string args) => Guard(() => _dash.LaunchAsync(file, args), ShowAlert);
 
     [RelayCommand]
-    private async Task RestartExplorerAsync()
+    private Task RestartExplorerAsync() => Guard(() => _advanced.RestartExplorerAsync(line =>
     {
-        try
-        {
-            await _advanced.RestartExplorerAsync(line =>
-            {
-                if (line.StartsWith('❌')) UiDispatch.Run(_ui, () => { AlertText = line; HasAlert = true; });
-            });
-        }
-        catch (Exception ex)
-        {
-            AlertText = $"❌ Không khởi động lại được Explorer: {ex.Message}";
-            HasAlert = true;
-        }
-    }
+        if (line.StartsWith('❌')) UiDispatch.Run(_ui, () => ShowAlert(line));
+    }), ShowAlert);
 
     [RelayCommand] private Task RefreshAllAsync() => LoadAllAsync();
 
     [RelayCommand]
-    private async Task ExportReportAsync()
+    private Task ExportReportAsync()
     {
         ExportReportText = "⏳ Đang xuất báo cáo…";
-        try
-        {
-            var lines = SpecHardware.ToList();
-            lines.AddRange(RamSticks.Select(s => new SpecItem { Label = $"RAM {s.SlotText}", Value = $"{s.Title} {s.SpeedText} {s.Manufacturer} {s.PartNumber}".Trim() }));
-            lines.AddRange(SpecHardwareAfterRam);
-            lines.AddRange(Disks.Select(d => new SpecItem { Label = $"Ổ {d.Name}", Value = d.UsageText }));
-            lines.AddRange(DiskHealthCards.Select(c => new SpecItem { Label = c.Title, Value = $"{c.HealthText} {c.TemperatureText} {c.PowerOnText}".Trim() }));
-            lines.AddRange(SpecSoftware);
-            lines.Add(new SpecItem { Label = "Windows", Value = WindowsLicenseText });
-            if (OfficeLicenseText != "") lines.Add(new SpecItem { Label = "Office", Value = OfficeLicenseText });
-            lines.Add(new SpecItem { Label = "Mạng", Value = $"{NetworkText} {WifiLine}".Trim() });
-            lines.Add(new SpecItem { Label = "Nguồn", Value = $"{PowerPlanText} {BatteryText} {BatteryHealthText}".Trim() });
-            var path = await _report.ExportAsync(lines);
-            ExportReportText = $"✅ Đã lưu {Path.GetFileName(path)} ra Desktop";
-        }
-        catch (Exception ex)
-        {
-            ExportReportText = $"❌ Không xuất được báo cáo: {ex.Message}";
-        }
+        static SpecItem Row(string label, string value) => new() { Label = label, Value = value };
+        var lines = SpecHardware
+            .Concat(RamSticks.Select(s => Row($"RAM {s.SlotText}", $"{s.Title} {s.SpeedText} {s.Manufacturer} {s.PartNumber}")))
+            .Concat(SpecHardwareAfterRam)
+            .Concat(Disks.Select(d => Row($"Ổ {d.Name}", d.UsageText)))
+            .Concat(DiskHealthCards.Select(c => Row(c.Title, $"{c.HealthText} {c.TemperatureText} {c.PowerOnText}")))
+            .Concat(SpecSoftware)
+            .Append(Row("Giấy phép", $"{WindowsLicenseText}\n{OfficeLicenseText}".Trim()))
+            .Append(Row("Mạng", $"{NetworkText} {WifiLine}"))
+            .Append(Row("Nguồn", $"{PowerPlanText} {BatteryText}"))
+            .ToList();
+        return Guard(async () => ExportReportText = $"✅ Đã lưu {Path.GetFileName(await _report.ExportAsync(lines))} ra Desktop",
+            e => ExportReportText = e);
     }
 
     // ── RAM ──
@@ -104,23 +76,15 @@ public sealed partial class DashboardViewModel
 
         IsBusy = true;
         RamOptimizeText = "⏳ Đang tối ưu RAM…";
-        try
+        await Guard(async () =>
         {
             var r = await Task.Run(() => _ramBat.OptimizeRam(options));
             var freed = r.AvailableAfter - r.AvailableBefore;
-            var failed = r.Steps.Where(s => s.StartsWith('❌')).ToList();
             RamOptimizeText = (freed > 0 ? $"✅ Giải phóng {ByteSize.Format(freed)}" : "ℹ️ Không giải phóng thêm được")
                 + $" · RAM trống {ByteSize.Format(r.AvailableBefore)} → {ByteSize.Format(r.AvailableAfter)}"
-                + (failed.Count > 0 ? "\n" + string.Join("\n", failed) : "");
-        }
-        catch (Exception ex)
-        {
-            RamOptimizeText = $"❌ Không tối ưu được RAM: {ex.Message}";
-        }
-        finally
-        {
-            IsBusy = false;
-        }
+                + string.Concat(r.Steps.Where(s => s.StartsWith('❌')).Select(s => "\n" + s));
+        }, e => RamOptimizeText = e);
+        IsBusy = false;
     }
 
     [RelayCommand]
@@ -129,33 +93,24 @@ public sealed partial class DashboardViewModel
         if (IsReadingRamSpd) return;
         IsReadingRamSpd = true;
         CanReadRamSpd = false;
-        try
+        await Guard(async () =>
         {
             var details = await Task.Run(_ramBat.ReadModuleDetails);
             foreach (var s in RamSticks)
                 s.SpdText = details.TryGetValue(s.Slot, out var d) ? d : "Không có dữ liệu";
-            RamSpdHint = details.Count > 0
-                ? $"✅ Đã đọc thông tin {details.Count} thanh RAM (SMBIOS)"
-                : "⚠️ BIOS không cung cấp thông tin chi tiết của thanh RAM";
-        }
-        catch (Exception ex)
-        {
-            RamSpdHint = $"❌ Không đọc được SPD: {ex.Message}";
-        }
-        finally
-        {
-            ShowRamSpdHint = true;
-            IsReadingRamSpd = false;
-            CanReadRamSpd = HasRamHardware;
-        }
+            RamSpdHint = details.Count > 0 ? $"✅ Đã đọc thông tin {details.Count} thanh RAM (SMBIOS)" : "⚠️ BIOS không cung cấp thông tin thanh RAM";
+        }, e => RamSpdHint = e);
+        ShowRamSpdHint = true;
+        IsReadingRamSpd = false;
+        CanReadRamSpd = HasRamHardware;
     }
 
     // ── Battery ──
     [RelayCommand]
-    private async Task CheckBatteryHealthAsync()
+    private Task CheckBatteryHealthAsync()
     {
         BatteryHealthText = "⏳ Đang tạo báo cáo pin (powercfg)…";
-        try
+        return Guard(async () =>
         {
             var h = await _ramBat.GetBatteryHealthAsync(CancellationToken.None);
             if (h == null || h.DesignMwh <= 0)
@@ -168,11 +123,7 @@ public sealed partial class DashboardViewModel
             var mark = h.Percent >= 80 ? "✅" : h.Percent >= 50 ? "⚠️" : "❌";
             BatteryHealthText = $"{mark} Sức khỏe pin {h.Percent:0}% ({h.FullChargeMwh:N0} / {h.DesignMwh:N0} mWh)"
                 + (h.CycleCount is { } c ? $" · {c} lần sạc" : "");
-        }
-        catch (Exception ex)
-        {
-            BatteryHealthText = $"❌ Không kiểm tra được pin: {ex.Message}";
-        }
+        }, e => BatteryHealthText = e);
     }
 
     // ── Disks / smartctl ──
@@ -184,26 +135,13 @@ public sealed partial class DashboardViewModel
         UpdateAlert();
     }
 
-    private async Task LoadSmartCtlAsync()
+    private Task LoadSmartCtlAsync() => Guard(async () =>
     {
-        try
-        {
-            _smartCtlPath = await Task.Run(_dash.FindSmartCtl);
-        }
-        catch (Exception ex)
-        {
-            _smartCtlPath = null;
-            SmartCtlStatusText = $"❌ {ex.Message}";
-        }
+        _smartCtlPath = await Task.Run(_dash.FindSmartCtl);
         HasSmartCtl = _smartCtlPath != null;
-        if (!HasSmartCtl)
-        {
-            SmartCtlStatusText = "Chưa có smartctl: cài để xem sức khỏe ổ cứng (SMART).";
-            return;
-        }
-        SmartCtlStatusText = "";
-        await RefreshDiskHealthCardsAsync();
-    }
+        SmartCtlStatusText = HasSmartCtl ? "" : "Chưa có smartctl: cài để xem sức khỏe ổ cứng (SMART).";
+        if (HasSmartCtl) await RefreshDiskHealthCardsAsync();
+    }, e => SmartCtlStatusText = e);
 
     [RelayCommand]
     private async Task RefreshDiskHealthCardsAsync()
@@ -216,24 +154,15 @@ public sealed partial class DashboardViewModel
         if (IsDiskHealthLoading) return;
         IsDiskHealthLoading = true;
         DiskHealthActionText = "⏳ Đang đọc SMART…";
-        try
+        await Guard(async () =>
         {
             var cards = await _dash.GetDiskHealthAsync(_smartCtlPath, CancellationToken.None);
             DiskHealthCards.Clear();
             foreach (var c in cards) DiskHealthCards.Add(c);
-            DiskHealthActionText = cards.Count > 0
-                ? $"✅ Đã đọc {cards.Count} ổ lúc {DateTime.Now:HH:mm}"
-                : "⚠️ smartctl không thấy ổ nào (cần quyền quản trị).";
+            DiskHealthActionText = cards.Count > 0 ? $"✅ Đã đọc {cards.Count} ổ lúc {DateTime.Now:HH:mm}" : "⚠️ smartctl không thấy ổ nào (cần quyền quản trị).";
             UpdateAlert();
-        }
-        catch (Exception ex)
-        {
-            DiskHealthActionText = $"❌ Không đọc được SMART: {ex.Message}";
-        }
-        finally
-        {
-            IsDiskHealthLoading = false;
-        }
+        }, e => DiskHealthActionText = e);
+        IsDiskHealthLoading = false;
     }
 
     [RelayCommand]
@@ -245,21 +174,13 @@ public sealed partial class DashboardViewModel
         IsSmartCtlInstallIndeterminate = true;
         SmartCtlInstallProgress = 0;
         SmartCtlInstallProgressText = "⏳ Đang cài smartmontools qua winget…";
-        try
-        {
-            var ok = await _dash.InstallSmartCtlAsync(line => UiDispatch.Run(_ui, () => OnSmartCtlInstallLine(line)), CancellationToken.None);
-            SmartCtlInstallProgressText = ok ? "✅ Đã cài smartmontools" : "❌ winget không cài được smartmontools";
-            if (ok) await LoadSmartCtlAsync();
-        }
-        catch (Exception ex)
-        {
-            SmartCtlInstallProgressText = $"❌ Lỗi cài smartctl: {ex.Message}";
-        }
-        finally
-        {
-            IsSmartCtlBusy = false;
-            ShowSmartCtlInstallProgress = false;
-        }
+        var ok = false;
+        await Guard(async () => ok = await _dash.InstallSmartCtlAsync(line => UiDispatch.Run(_ui, () => OnSmartCtlInstallLine(line)), CancellationToken.None),
+            e => SmartCtlStatusText = e);
+        IsSmartCtlBusy = false;
+        ShowSmartCtlInstallProgress = false;
+        if (ok) await LoadSmartCtlAsync();
+        else SmartCtlStatusText = $"❌ winget không cài được smartmontools. {SmartCtlStatusText}";
     }
 
     private void OnSmartCtlInstallLine(string line)
@@ -292,29 +213,21 @@ public sealed partial class DashboardViewModel
     }
 
     // ── PawnIO / sensors ──
-    private async Task RefreshPawnIoAsync()
+    private Task RefreshPawnIoAsync() => Guard(async () =>
     {
-        try
+        var state = await _pawnIo.GetStateAsync();
+        var admin = AdminHelper.IsRunningAsAdmin();
+        CanInstallPawnIo = state == PawnIoState.NotInstalled && !IsPawnIoBusy;
+        CanElevateForSensors = !admin;
+        PawnIoInstallButtonText = state == PawnIoState.NotInstalled ? "📥 Cài thư viện hỗ trợ" : "✅ Đã cài thư viện hỗ trợ";
+        PawnIoStatusText = (state switch
         {
-            var state = await _pawnIo.GetStateAsync();
-            var admin = AdminHelper.IsRunningAsAdmin();
-            CanInstallPawnIo = state == PawnIoState.NotInstalled && !IsPawnIoBusy;
-            CanElevateForSensors = !admin;
-            PawnIoInstallButtonText = state == PawnIoState.NotInstalled ? "📥 Cài thư viện hỗ trợ" : "✅ Đã cài thư viện hỗ trợ";
-            PawnIoStatusText = (state switch
-            {
-                PawnIoState.Running => "✅ Driver PawnIO đang chạy",
-                PawnIoState.Stopped => "⚠️ Driver PawnIO đã cài nhưng chưa chạy (khởi động lại máy)",
-                _ => "❌ Chưa cài driver PawnIO (đọc cảm biến nhiệt độ, quạt, SPD)",
-            }) + (admin ? "" : " · ứng dụng chưa chạy bằng quyền quản trị");
-            ShowPawnIoBanner = state != PawnIoState.Running || !admin;
-        }
-        catch (Exception ex)
-        {
-            PawnIoStatusText = $"❌ Không đọc được trạng thái PawnIO: {ex.Message}";
-            ShowPawnIoBanner = true;
-        }
-    }
+            PawnIoState.Running => "✅ Driver PawnIO đang chạy",
+            PawnIoState.Stopped => "⚠️ Driver PawnIO đã cài nhưng chưa chạy (khởi động lại máy)",
+            _ => "❌ Chưa cài driver PawnIO (đọc cảm biến nhiệt độ, quạt, SPD)",
+        }) + (admin ? "" : " · ứng dụng chưa chạy bằng quyền quản trị");
+        ShowPawnIoBanner = state != PawnIoState.Running || !admin;
+    }, e => (PawnIoStatusText, ShowPawnIoBanner) = (e, true));
 
     [RelayCommand]
     private async Task InstallPawnIoAsync()
@@ -323,24 +236,15 @@ public sealed partial class DashboardViewModel
         IsPawnIoBusy = true;
         CanInstallPawnIo = false;
         PawnIoInstallButtonText = "⏳ Đang cài…";
-        try
+        var ok = false;
+        await Guard(async () => ok = await _pawnIo.InstallAsync(line => UiDispatch.Run(_ui, () =>
         {
-            var ok = await _pawnIo.InstallAsync(line => UiDispatch.Run(_ui, () =>
-            {
-                if (line.Any(char.IsLetter)) PawnIoStatusText = line.Trim();
-            }), CancellationToken.None);
-            IsPawnIoBusy = false;
-            await RefreshPawnIoAsync();
-            if (!ok) PawnIoStatusText = "❌ winget không cài được PawnIO · " + PawnIoStatusText;
-        }
-        catch (Exception ex)
-        {
-            PawnIoStatusText = $"❌ Lỗi cài PawnIO: {ex.Message}";
-        }
-        finally
-        {
-            IsPawnIoBusy = false;
-        }
+            if (line.Any(char.IsLetter)) PawnIoStatusText = line.Trim();
+        }), CancellationToken.None), e => PawnIoStatusText = e);
+        var error = ok ? "" : $"❌ winget không cài được PawnIO. {PawnIoStatusText}";
+        IsPawnIoBusy = false;
+        await RefreshPawnIoAsync();
+        if (!ok) PawnIoStatusText = error;
     }
 
     [RelayCommand]
@@ -358,18 +262,14 @@ public sealed partial class DashboardViewModel
     private async Task ConfigureDevEnvAsync()
     {
         DevEnvActionText = "⏳ Đang đặt biến môi trường…";
-        try
+        await Guard(async () =>
         {
             var lines = new List<string>();
             var n = await Task.Run(() => _dash.ConfigureMissingDevEnv(lines.Add));
             DevEnvActionText = n > 0
                 ? $"✅ Đã đặt {n} biến (mở lại terminal / IDE để nhận):\n" + string.Join("\n", lines)
-                : "ℹ️ Không có biến thiếu nào tìm được thư mục cài đặt" + (lines.Count > 0 ? "\n" + string.Join("\n", lines) : "");
-        }
-        catch (Exception ex)
-        {
-            DevEnvActionText = $"❌ Không đặt được biến môi trường: {ex.Message}";
-        }
+                : "ℹ️ Không có biến thiếu nào tìm được thư mục cài đặt";
+        }, e => DevEnvActionText = e);
         await LoadDevEnvAsync();
     }
 }

@@ -10,19 +10,16 @@ public sealed partial class DashboardViewModel
     public async Task LoadAllAsync()
     {
         StartMonitor();
-        await Task.WhenAll(
-            TickAsync(),
-            ReloadSpecAsync(),
-            LoadLicensesAsync(),
-            LoadPowerAsync(),
-            RefreshNetworkAsync(),
-            LoadDisksAsync(),
-            LoadDevEnvAsync(),
-            LoadPoliciesAsync(),
-            RefreshPawnIoAsync(),
-            LoadMemoryCompressionAsync(),
-            LoadSmartCtlAsync());
+        await Task.WhenAll(TickAsync(), ReloadSpecAsync(), LoadLicensesAsync(), LoadPowerAsync(), RefreshNetworkAsync(),
+            LoadDisksAsync(), LoadDevEnvAsync(), LoadPoliciesAsync(), RefreshPawnIoAsync(), LoadMemoryCompressionAsync(), LoadSmartCtlAsync());
         UpdateAlert();
+    }
+
+    /// <summary>Runs one section; an error goes into that section's text, never into the page.</summary>
+    private static async Task Guard(Func<Task> work, Action<string> onError)
+    {
+        try { await work(); }
+        catch (Exception ex) { onError($"❌ {ex.Message}"); }
     }
 
     /// <summary>Purge options go back to their defaults on each visit (low-priority purge off).</summary>
@@ -43,35 +40,17 @@ public sealed partial class DashboardViewModel
         IsSpecLoading = true;
         try
         {
-            var specTask = Task.Run(_info.GetSpec);
-            var ramTask = Task.Run(_ramBat.GetRamHardware);
-            var appsTask = Task.Run(_info.CountInstalledApps);
-            try
+            var spec = Task.Run(_info.GetSpec);
+            var apps = Task.Run(_info.CountInstalledApps);
+            await Guard(async () => ApplyRam(await Task.Run(_ramBat.GetRamHardware)), e => RamHwSummary = e);
+            await Guard(async () => ApplySpec(await spec), e => SpecCpuText = e);
+            await Guard(async () =>
             {
-                ApplyRam(await ramTask);
-            }
-            catch (Exception ex)
-            {
-                RamHwSummary = $"❌ Không đọc được thanh RAM: {ex.Message}";
-            }
-
-            var spec = await specTask;
-            ApplySpec(spec);
-            try
-            {
-                InstalledAppCount = await appsTask;
+                InstalledAppCount = await apps;
                 SpecAppCountText = $"{InstalledAppCount} ứng dụng";
                 SpecSoftware.Add(new SpecItem { Label = "Ứng dụng đã cài", Value = SpecAppCountText });
-            }
-            catch (Exception ex)
-            {
-                SpecAppCountText = $"❌ {ex.Message}";
-            }
-            OnPropertyChanged(nameof(InstalledAppLine));
-        }
-        catch (Exception ex)
-        {
-            SpecCpuText = $"❌ Không đọc được cấu hình máy: {ex.Message}";
+                OnPropertyChanged(nameof(InstalledAppLine));
+            }, e => SpecAppCountText = e);
         }
         finally
         {
@@ -81,6 +60,7 @@ public sealed partial class DashboardViewModel
 
     private void ApplySpec(SystemSpec s)
     {
+        static string Join(string sep, params string[] parts) => string.Join(sep, parts.Where(p => !string.IsNullOrEmpty(p)));
         CpuNameText = s.CpuName != "" ? s.CpuName : "CPU";
         SpecCpuText = $"{s.CpuName} · {s.CpuCores} nhân / {s.CpuThreads} luồng" + (s.CpuMaxMhz > 0 ? $" · {s.CpuMaxMhz / 1000.0:0.0#} GHz" : "");
         SpecGpuText = s.GpuName;
@@ -88,28 +68,23 @@ public sealed partial class DashboardViewModel
         SpecGpuVramText = s.GpuVramBytes > 0 ? $"{ByteSize.Format(s.GpuVramBytes)} VRAM riêng" : "";
         // WDDM lets the GPU borrow up to half of the RAM as shared memory.
         SpecGpuVramSharedText = s.TotalRamBytes > 0 ? $"~{ByteSize.Format(s.TotalRamBytes / 2)} dùng chung" : "";
-        SpecGpuDetailText = string.Join(" · ", new[] { s.GpuDriver != "" ? $"Driver {s.GpuDriver}" : "", s.GpuResolution }.Where(x => x != ""));
+        SpecGpuDetailText = Join(" · ", s.GpuDriver != "" ? $"Driver {s.GpuDriver}" : "", s.GpuResolution);
         MainboardText = s.Mainboard;
         MainboardSerialText = s.MainboardSerial != "" ? $"S/N: {s.MainboardSerial}" : "";
         BiosText = s.Bios;
         BiosSerialText = s.BiosSerial != "" ? $"S/N: {s.BiosSerial}" : "";
 
-        SpecHardware.Clear();
-        SpecHardware.Add(new SpecItem { Label = "CPU", Value = SpecCpuText });
-        SpecHardware.Add(new SpecItem { Label = "RAM", Value = ByteSize.Format(s.TotalRamBytes) });
-        SpecHardwareAfterRam.Clear();
-        SpecHardwareAfterRam.Add(new SpecItem { Label = "Card đồ họa", Value = string.Join(" · ", new[] { s.GpuName, SpecGpuVramText }.Where(x => x != "")) });
-        SpecHardwareAfterRam.Add(new SpecItem { Label = "Bo mạch chủ", Value = s.Mainboard });
-        SpecHardwareAfterRam.Add(new SpecItem { Label = "BIOS", Value = s.Bios });
-        SpecHardwareAfterRam.Add(new SpecItem { Label = "Ổ cứng", Value = string.Join("; ", s.Disks.Select(d => $"{d.Model} ({d.SizeText})")) });
-
-        SpecSoftware.Clear();
-        SpecSoftware.Add(new SpecItem { Label = "Hệ điều hành", Value = $"{s.OsName} ({s.OsArch})" });
-        SpecSoftware.Add(new SpecItem { Label = "Phiên bản", Value = s.OsVersion });
-        SpecSoftware.Add(new SpecItem { Label = "Tên máy", Value = s.ComputerName });
-        SpecSoftware.Add(new SpecItem { Label = "Người dùng", Value = s.UserName });
-        if (s.OsInstallDate is { } inst) SpecSoftware.Add(new SpecItem { Label = "Ngày cài Windows", Value = $"{inst:dd/MM/yyyy}" });
-        if (s.LastBoot is { } boot) SpecSoftware.Add(new SpecItem { Label = "Khởi động lúc", Value = $"{boot:dd/MM/yyyy HH:mm}" });
+        static void Fill(ICollection<SpecItem> list, params (string Label, string Value)[] rows)
+        {
+            list.Clear();
+            foreach (var (label, value) in rows.Where(r => !string.IsNullOrEmpty(r.Value)))
+                list.Add(new SpecItem { Label = label, Value = value });
+        }
+        Fill(SpecHardware, ("CPU", SpecCpuText), ("RAM", ByteSize.Format(s.TotalRamBytes)));
+        Fill(SpecHardwareAfterRam, ("Card đồ họa", Join(" · ", s.GpuName, SpecGpuVramText)), ("Bo mạch chủ", s.Mainboard), ("BIOS", s.Bios),
+            ("Ổ cứng", string.Join("; ", s.Disks.Select(d => $"{d.Model} ({d.SizeText})"))));
+        Fill(SpecSoftware, ("Hệ điều hành", $"{s.OsName} ({s.OsArch})"), ("Phiên bản", s.OsVersion), ("Tên máy", s.ComputerName),
+            ("Người dùng", s.UserName), ("Ngày cài Windows", $"{s.OsInstallDate:dd/MM/yyyy}"), ("Khởi động lúc", $"{s.LastBoot:dd/MM/yyyy HH:mm}"));
 
         SpecDisks.Clear();
         foreach (var d in s.Disks) SpecDisks.Add(d);
@@ -127,34 +102,28 @@ public sealed partial class DashboardViewModel
     private void ApplyRam(RamHardwareSummary ram)
     {
         _lastRam = ram;
-        RamSticks.Clear();
-        RamChannelASticks.Clear();
-        RamChannelBSticks.Clear();
-        RamOtherSticks.Clear();
+        foreach (var list in new[] { RamSticks, RamChannelASticks, RamChannelBSticks, RamOtherSticks }) list.Clear();
         foreach (var s in ram.Sticks)
         {
             RamSticks.Add(s);
             (s.Channel == "A" ? RamChannelASticks : s.Channel == "B" ? RamChannelBSticks : RamOtherSticks).Add(s);
         }
         HasRamHardware = RamSticks.Count > 0;
-        OnPropertyChanged(nameof(RamStickCount));
-        OnPropertyChanged(nameof(RamStickColumns));
-        OnPropertyChanged(nameof(HasRamChannelLayout));
-        OnPropertyChanged(nameof(HasRamOtherSticks));
+        foreach (var name in new[] { nameof(RamStickCount), nameof(RamStickColumns), nameof(HasRamChannelLayout), nameof(HasRamOtherSticks) })
+            OnPropertyChanged(name);
 
         var n = RamSticks.Count;
         RamSticksSectionTitle = ram.TotalSlots > 0 ? $"Thanh RAM ({n}/{ram.TotalSlots} khe)" : $"Thanh RAM ({n})";
-        RamHwSummary = n > 0 ? $"{ByteSize.Format(ram.TotalBytes)} {ram.MemoryType} · {n} thanh".Replace("  ", " ") : "Không đọc được thanh RAM";
+        RamHwSummary = n > 0 ? $"{ByteSize.Format(ram.TotalBytes)} {ram.MemoryType} · {n} thanh" : "Không đọc được thanh RAM";
         RamRatedDisplay = ram.RatedMhz > 0 ? $"{ram.RatedMhz} MHz" : "—";
         RamRunningDisplay = ram.RunningMhz > 0 ? $"{ram.RunningMhz} MHz" : "—";
         RamChannelDisplay = RamChannelText(RamChannelASticks.Count, RamChannelBSticks.Count);
 
         RamSpeedMismatch = ram.RunningMhz > 0 && ram.RatedMhz > ram.RunningMhz;
         var mixed = ram.Sticks.Select(s => s.RatedMhz).Where(x => x > 0).Distinct().Count() > 1;
-        RamMismatchHint = RamSpeedMismatch
-            ? $"⚠️ RAM đang chạy {ram.RunningMhz} MHz, thấp hơn mức {ram.RatedMhz} MHz: " +
-              (mixed ? "các thanh khác tốc độ nên chạy theo thanh chậm nhất." : "bật XMP / EXPO trong BIOS nếu bo mạch hỗ trợ.")
-            : "";
+        RamMismatchHint = !RamSpeedMismatch ? ""
+            : $"⚠️ RAM đang chạy {ram.RunningMhz} MHz, thấp hơn mức {ram.RatedMhz} MHz: "
+              + (mixed ? "các thanh khác tốc độ nên chạy theo thanh chậm nhất." : "bật XMP / EXPO trong BIOS nếu bo mạch hỗ trợ.");
 
         RamInstallAdvice = RamInstallAdviceFor(RamChannelASticks.Count, RamChannelBSticks.Count, ram.TotalSlots);
         ShowRamInstallAdvice = RamInstallAdvice != "";
@@ -166,162 +135,102 @@ public sealed partial class DashboardViewModel
     }
 
     public static string RamChannelText(int a, int b) =>
-        a > 0 && b > 0 ? "Dual Channel (kênh A + B)"
-        : a > 0 ? "Single Channel (chỉ kênh A)"
-        : b > 0 ? "Single Channel (chỉ kênh B)"
-        : "";
+        a > 0 && b > 0 ? "Dual Channel (kênh A + B)" : a > 0 ? "Single Channel (chỉ kênh A)" : b > 0 ? "Single Channel (chỉ kênh B)" : "";
 
     /// <summary>Advice for dual channel from the sticks per channel; "" when the layout is already balanced.</summary>
     public static string RamInstallAdviceFor(int a, int b, int slots)
     {
-        if (a + b == 0) return "";
-        if (a + b == 1)
-            return slots >= 2 ? "💡 Chỉ có 1 thanh RAM (Single Channel): thêm 1 thanh cùng loại vào kênh còn lại để chạy Dual Channel." : "";
-        if (a == 0 || b == 0)
+        if (a + b == 1 && slots >= 2)
+            return "💡 Chỉ có 1 thanh RAM (Single Channel): thêm 1 thanh cùng loại vào kênh còn lại để chạy Dual Channel.";
+        if (a + b >= 2 && (a == 0 || b == 0))
             return $"💡 Các thanh đang cùng kênh {(a > 0 ? "A" : "B")}: chuyển 1 thanh sang kênh {(a > 0 ? "B" : "A")} để chạy Dual Channel.";
-        if (a != b)
+        if (a > 0 && b > 0 && a != b)
             return $"💡 Kênh A có {a} thanh, kênh B có {b} thanh: cắm cân hai kênh để Dual Channel dùng trọn dung lượng.";
         return "";
     }
 
-    private async Task LoadLicensesAsync()
+    private Task LoadLicensesAsync() => Guard(async () =>
     {
-        try
-        {
-            var win = _lic.GetWindowsLicenseAsync();
-            var office = _lic.GetOfficeLicenseAsync();
-            WindowsLicenseText = await win;
-            OfficeLicenseText = await office;
-        }
-        catch (Exception ex)
-        {
-            WindowsLicenseText = $"❌ Không đọc được giấy phép: {ex.Message}";
-            OfficeLicenseText = "";
-        }
-    }
+        var office = _lic.GetOfficeLicenseAsync();
+        WindowsLicenseText = await _lic.GetWindowsLicenseAsync();
+        OfficeLicenseText = await office;
+    }, e => (WindowsLicenseText, OfficeLicenseText) = (e, ""));
 
     private async Task LoadPowerAsync()
     {
-        try
+        await Guard(async () =>
         {
             var name = await _power.GetActivePlanNameAsync();
             PowerPlanText = $"⚡ Gói nguồn: {(name != "" ? name : "không rõ")}";
-        }
-        catch (Exception ex)
-        {
-            PowerPlanText = $"❌ Không đọc được gói nguồn: {ex.Message}";
-        }
+        }, e => PowerPlanText = e);
         await RefreshBatteryAsync();
     }
 
-    private async Task RefreshBatteryAsync()
+    private Task RefreshBatteryAsync() => Guard(async () =>
     {
-        try
-        {
-            var b = await Task.Run(_ramBat.GetBattery);
-            HasBattery = b.HasBattery;
-            BatteryPercent = b.Percent;
-            BatteryText = !b.HasBattery ? ""
-                : $"🔋 {b.Percent}%" + (b.Charging ? " · đang sạc"
-                    : b.OnAc ? " · đã cắm sạc"
-                    : b.RunTimeMinutes is { } m ? $" · còn ~{m / 60} giờ {m % 60} phút" : "");
-            AcText = !b.HasBattery ? "🔌 Nguồn điện trực tiếp (máy không có pin)"
-                : b.OnAc ? "🔌 Đang cắm nguồn điện" : "🔋 Đang dùng pin";
-        }
-        catch (Exception ex)
-        {
-            AcText = $"❌ Không đọc được pin: {ex.Message}";
-        }
-    }
+        var b = await Task.Run(_ramBat.GetBattery);
+        HasBattery = b.HasBattery;
+        BatteryPercent = b.Percent;
+        BatteryText = !b.HasBattery ? ""
+            : $"🔋 {b.Percent}%" + (b.Charging ? " · đang sạc" : b.OnAc ? " · đã cắm sạc"
+                : b.RunTimeMinutes is { } m ? $" · còn ~{m / 60} giờ {m % 60} phút" : "");
+        AcText = !b.HasBattery ? "🔌 Nguồn điện trực tiếp (máy không có pin)" : b.OnAc ? "🔌 Đang cắm nguồn điện" : "🔋 Đang dùng pin";
+    }, e => AcText = e);
 
-    private async Task RefreshNetworkAsync()
+    private Task RefreshNetworkAsync()
     {
         var gen = ++_networkRefreshGen;
-        try
+        return Guard(async () =>
         {
             var n = await _dash.GetNetworkAsync(CancellationToken.None);
             // A newer refresh started meanwhile: its answer wins.
             if (gen != _networkRefreshGen) return;
-            IsOnline = n.IsOnline;
-            NetworkText = n.Text;
-            NetworkAdapter = n.Adapter;
-            WifiLine = n.WifiLine;
-            WifiDetail = n.WifiDetail;
-        }
-        catch (Exception ex)
-        {
-            if (gen == _networkRefreshGen) NetworkText = $"❌ Không đọc được mạng: {ex.Message}";
-        }
+            (IsOnline, NetworkText, NetworkAdapter, WifiLine, WifiDetail) = (n.IsOnline, n.Text, n.Adapter, n.WifiLine, n.WifiDetail);
+        }, e => NetworkText = e);
     }
 
-    private async Task LoadDisksAsync()
+    private Task LoadDisksAsync() => Guard(async () =>
     {
-        try
+        var groups = await Task.Run(_dash.GetDiskGroups);
+        DiskGroups.Clear();
+        Disks.Clear();
+        foreach (var g in groups)
         {
-            var groups = await Task.Run(_dash.GetDiskGroups);
-            DiskGroups.Clear();
-            Disks.Clear();
-            foreach (var g in groups)
-            {
-                DiskGroups.Add(g);
-                foreach (var v in g.Volumes) Disks.Add(v);
-            }
+            DiskGroups.Add(g);
+            foreach (var v in g.Volumes) Disks.Add(v);
         }
-        catch (Exception ex)
-        {
-            DiskHealthActionText = $"❌ Không đọc được ổ đĩa: {ex.Message}";
-        }
-    }
+    }, e => DiskHealthActionText = e);
 
-    private async Task LoadDevEnvAsync()
+    private Task LoadDevEnvAsync() => Guard(async () =>
     {
-        try
-        {
-            var vars = await Task.Run(_dash.GetDevEnvVars);
-            DevEnvVars.Clear();
-            foreach (var v in vars) DevEnvVars.Add(v);
-            OnPropertyChanged(nameof(DevEnvCount));
-            var fixable = vars.Count(v => v.CanConfigure);
-            if (DevEnvActionText == "" || fixable > 0)
-                DevEnvActionText = fixable > 0 ? $"⚠️ {fixable} biến môi trường thiếu có thể tự đặt" : "";
-        }
-        catch (Exception ex)
-        {
-            DevEnvActionText = $"❌ Không đọc được biến môi trường: {ex.Message}";
-        }
-    }
+        var vars = await Task.Run(_dash.GetDevEnvVars);
+        DevEnvVars.Clear();
+        foreach (var v in vars) DevEnvVars.Add(v);
+        OnPropertyChanged(nameof(DevEnvCount));
+        var fixable = vars.Count(v => v.CanConfigure);
+        if (fixable > 0) DevEnvActionText = $"⚠️ {fixable} biến môi trường thiếu có thể tự đặt";
+    }, e => DevEnvActionText = e);
 
-    private async Task LoadPoliciesAsync()
+    private Task LoadPoliciesAsync() => Guard(async () =>
     {
-        try
+        var (user, machine) = await Task.Run(() => (_policy.GetPolicies(false), _policy.GetPolicies(true)));
+        PolicyStatuses.Clear();
+        foreach (var (name, items) in new[] { ("Người dùng hiện tại (HKCU)", user), ("Toàn máy (HKLM)", machine) })
         {
-            var (user, machine) = await Task.Run(() => (_policy.GetPolicies(false), _policy.GetPolicies(true)));
-            PolicyStatuses.Clear();
-            PolicyStatuses.Add(PolicySummary("Người dùng hiện tại (HKCU)", user));
-            PolicyStatuses.Add(PolicySummary("Toàn máy (HKLM)", machine));
-
-            foreach (var t in PolicyToggles) t.PropertyChanged -= OnPolicyToggleChanged;
-            PolicyToggles.Clear();
-            foreach (var p in machine)
-            {
-                var t = new DashboardSecurityToggle { Id = p.Id, Label = p.Name, Kind = "lock", SystemOnly = true, IsOn = p.IsOn };
-                t.RefreshTone();
-                t.PropertyChanged += OnPolicyToggleChanged;
-                PolicyToggles.Add(t);
-            }
+            var on = items.Count(p => p.IsOn);
+            PolicyStatuses.Add(new PolicyStatusItem { Name = name, IsLocked = on > 0, StatusText = $"{on}/{items.Count} đang khóa" });
         }
-        catch (Exception ex)
+
+        foreach (var t in PolicyToggles) t.PropertyChanged -= OnPolicyToggleChanged;
+        PolicyToggles.Clear();
+        foreach (var p in machine)
         {
-            PolicyStatuses.Clear();
-            PolicyStatuses.Add(new PolicyStatusItem { Name = "Chính sách", StatusText = $"❌ {ex.Message}" });
+            var t = new DashboardSecurityToggle { Id = p.Id, Label = p.Name, Kind = "lock", SystemOnly = true, IsOn = p.IsOn };
+            t.RefreshTone();
+            t.PropertyChanged += OnPolicyToggleChanged;
+            PolicyToggles.Add(t);
         }
-    }
-
-    private static PolicyStatusItem PolicySummary(string name, IReadOnlyList<PolicyItem> items)
-    {
-        var on = items.Count(p => p.IsOn);
-        return new PolicyStatusItem { Name = name, IsLocked = on > 0, StatusText = $"{on}/{items.Count} đang khóa" };
-    }
+    }, e => PolicyStatuses.Add(new PolicyStatusItem { Name = "Chính sách", StatusText = e }));
 
     /// <summary>A switched toggle writes its policy at once (HKLM for SystemOnly, else HKCU).</summary>
     private void OnPolicyToggleChanged(object sender, PropertyChangedEventArgs e)
@@ -333,38 +242,32 @@ public sealed partial class DashboardViewModel
         }
         catch (Exception ex)
         {
-            AlertText = $"❌ Không đổi được “{t.Label}”: {ex.Message}";
-            HasAlert = true;
+            ShowAlert($"❌ Không đổi được “{t.Label}”: {ex.Message}");
         }
         t.RefreshTone();
     }
 
-    private async Task LoadMemoryCompressionAsync()
+    private Task LoadMemoryCompressionAsync() => Guard(async () =>
     {
-        try
+        var on = await _sysConfig.GetMemoryCompressionAsync();
+        MemoryCompressionOn = on == true;
+        MemoryCompressionText = on switch
         {
-            var on = await _sysConfig.GetMemoryCompressionAsync();
-            MemoryCompressionOn = on == true;
-            MemoryCompressionText = on switch
-            {
-                true => "✅ Nén bộ nhớ (Memory Compression) đang bật",
-                false => "Nén bộ nhớ (Memory Compression) đang tắt",
-                _ => "⚠️ Không đọc được trạng thái nén bộ nhớ",
-            };
-        }
-        catch (Exception ex)
-        {
-            MemoryCompressionText = $"❌ {ex.Message}";
-        }
-    }
+            true => "✅ Nén bộ nhớ (Memory Compression) đang bật",
+            false => "Nén bộ nhớ (Memory Compression) đang tắt",
+            _ => "⚠️ Không đọc được trạng thái nén bộ nhớ",
+        };
+    }, e => MemoryCompressionText = e);
 
+    private void ShowAlert(string text) => (AlertText, HasAlert) = (text, true);
+
+    /// <summary>Low disk space, high RAM use, SMART failures; an action's error stays until a warning replaces it.</summary>
     private void UpdateAlert()
     {
         var parts = Disks.Where(d => d.IsLow).Select(d => $"Ổ {d.Name} sắp đầy (còn {d.FreeText})").ToList();
         if (RamPercent >= 90) parts.Add($"RAM đang dùng {RamPercent:0}%");
         if (DiskHealthCards.Any(c => c.Tone == "danger")) parts.Add("Có ổ cứng báo lỗi SMART");
-        if (parts.Count == 0 && AlertText.StartsWith('❌')) return;
-        AlertText = parts.Count > 0 ? "⚠️ " + string.Join(" · ", parts) : "";
-        HasAlert = AlertText != "";
+        if (parts.Count > 0) ShowAlert("⚠️ " + string.Join(" · ", parts));
+        else if (!AlertText.StartsWith('❌')) (AlertText, HasAlert) = ("", false);
     }
 }

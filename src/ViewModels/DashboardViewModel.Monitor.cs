@@ -122,22 +122,13 @@ public sealed partial class DashboardViewModel
             : "";
     }
 
-    private async Task RefreshTopProcessesAsync()
+    private Task RefreshTopProcessesAsync() => Guard(async () =>
     {
-        try
-        {
-            var list = await Task.Run(() => _dash.GetTopProcesses(8));
-            TopProcesses.Clear();
-            foreach (var p in list) TopProcesses.Add(p);
-            var sum = list.Sum(p => p.WorkingSetBytes);
-            TopProcessesTotalGbText = $"{sum / (double)(1L << 30):0.0} GB";
-            TopProcessesSummary = list.Count == 0
-                ? "Không đọc được tiến trình nào"
-                : $"{list.Count} nhóm tiến trình dùng nhiều RAM nhất · {sum * 100.0 / Math.Max(1, TotalRamBytes):0}% RAM máy";
-        }
-        catch (Exception ex)
-        {
-            TopProcessesSummary = $"❌ Không đọc được tiến trình: {ex.Message}";
-        }
-    }
+        var list = await Task.Run(() => _dash.GetTopProcesses(8));
+        TopProcesses.Clear();
+        foreach (var p in list) TopProcesses.Add(p);
+        var sum = list.Sum(p => p.WorkingSetBytes);
+        TopProcessesTotalGbText = $"{sum / (double)(1L << 30):0.0} GB";
+        TopProcessesSummary = $"{list.Count} nhóm tiến trình dùng nhiều RAM nhất · {sum * 100.0 / Math.Max(1, TotalRamBytes):0}% RAM máy";
+    }, e => TopProcessesSummary = e);
 }

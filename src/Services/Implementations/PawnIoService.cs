@@ -9,9 +9,7 @@ public sealed class PawnIoService(IProcessRunner proc) : IPawnIoService
 
     public async Task<PawnIoState> GetStateAsync()
     {
-        var lines = new List<string>();
-        await _proc.RunAsync("sc.exe", "query PawnIO", CancellationToken.None, l => { lock (lines) lines.Add(l); }).ConfigureAwait(false);
-        return ParseScQuery(lines);
+        return ParseScQuery(await _proc.LinesAsync("sc.exe", "query PawnIO").ConfigureAwait(false));
     }
 
     /// <summary>`sc query` output: error 1060 = no such service; "4  RUNNING" = running; else installed but stopped.</summary>

@@ -111,10 +111,9 @@ public sealed class RamBatteryService(IProcessRunner proc) : IRamBatteryService
         var path = Path.Combine(Path.GetTempPath(), $"galvotor-battery-{Guid.NewGuid():N}.xml");
         try
         {
-            var output = new List<string>();
-            var code = await _proc.RunAsync("powercfg.exe", $"/batteryreport /xml /output \"{path}\"", ct, l => { lock (output) output.Add(l); }).ConfigureAwait(false);
+            var output = await _proc.LinesAsync("powercfg.exe", $"/batteryreport /xml /output \"{path}\"", ct).ConfigureAwait(false);
             if (!File.Exists(path))
-                throw new InvalidOperationException($"powercfg không tạo được báo cáo (mã {code}) {string.Join(" ", output)}".Trim());
+                throw new InvalidOperationException($"powercfg không tạo được báo cáo. {string.Join(" ", output)}".Trim());
             return ParseBatteryReport(await File.ReadAllTextAsync(path, ct).ConfigureAwait(false));
         }
         finally

@@ -6,9 +6,7 @@ public sealed partial class SystemConfigService
 {
     public async Task<bool?> GetMemoryCompressionAsync()
     {
-        var lines = new List<string>();
-        await _proc.RunAsync("powershell.exe", "-NoProfile -NonInteractive -Command \"Get-MMAgent | Format-List MemoryCompression\"",
-            CancellationToken.None, l => { lock (lines) lines.Add(l); }).ConfigureAwait(false);
+        var lines = await _proc.LinesAsync("powershell.exe", "-NoProfile -NonInteractive -Command \"Get-MMAgent | Format-List MemoryCompression\"").ConfigureAwait(false);
         return ParseMemoryCompression(lines);
     }
 

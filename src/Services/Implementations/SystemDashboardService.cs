@@ -102,9 +102,7 @@ public sealed class SystemDashboardService(IProcessRunner proc) : ISystemDashboa
         };
         if (!wifi) return status;
 
-        var lines = new List<string>();
-        await _proc.RunAsync("netsh.exe", "wlan show interfaces", ct, l => { lock (lines) lines.Add(l); }).ConfigureAwait(false);
-        var w = ParseWlanInterfaces(lines);
+        var w = ParseWlanInterfaces(await _proc.LinesAsync("netsh.exe", "wlan show interfaces", ct).ConfigureAwait(false));
         string Get(string key) => w.GetValueOrDefault(key, "");
         return new NetworkStatus
         {
@@ -180,14 +178,11 @@ public sealed class SystemDashboardService(IProcessRunner proc) : ISystemDashboa
 
     public async Task<IReadOnlyList<DiskHealthCard>> GetDiskHealthAsync(string smartctl, CancellationToken ct)
     {
-        var scan = new List<string>();
-        await _proc.RunAsync(smartctl, "--scan", ct, l => { lock (scan) scan.Add(l); }).ConfigureAwait(false);
         var cards = new List<DiskHealthCard>();
-        foreach (var (device, type) in ParseSmartScan(scan))
+        foreach (var (device, type) in ParseSmartScan(await _proc.LinesAsync(smartctl, "--scan", ct).ConfigureAwait(false)))
         {
-            var json = new List<string>();
             // smartctl's exit code is a bit mask of findings, so the JSON is read whatever it is.
-            await _proc.RunAsync(smartctl, $"-a -j -d {type} {device}", ct, l => { lock (json) json.Add(l); }).ConfigureAwait(false);
+            var json = await _proc.LinesAsync(smartctl, $"-a -j -d {type} {device}", ct).ConfigureAwait(false);
             try
             {
                 cards.Add(ParseSmartJson(string.Join("\n", json)));
