@@ -92,7 +92,7 @@ public sealed class DevEnvVar
     public string ValueText => IsSet ? Value : SuggestedPath;
 }
 
-public sealed class NetworkStatus
+public sealed record NetworkStatus
 {
     public bool IsOnline { get; init; }
     public string Text { get; init; } = "";

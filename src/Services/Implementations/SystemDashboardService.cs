@@ -103,14 +103,11 @@ public sealed class SystemDashboardService(IProcessRunner proc) : ISystemDashboa
         if (!wifi) return status;
 
         var w = ParseWlanInterfaces(await _proc.LinesAsync("netsh.exe", "wlan show interfaces", ct).ConfigureAwait(false));
-        string Get(string key) => w.GetValueOrDefault(key, "");
-        return new NetworkStatus
+        string Get(string key, string format = "{0}") => w.TryGetValue(key, out var v) && v != "" ? string.Format(format, v) : "";
+        return status with
         {
-            IsOnline = status.IsOnline,
-            Text = status.Text,
-            Adapter = status.Adapter,
             WifiLine = Get("SSID") != "" ? $"📶 {Get("SSID")} · sóng {Get("Signal")}" : "",
-            WifiDetail = string.Join(" · ", new[] { Get("Radio type"), Get("Band"), Get("Channel") != "" ? $"kênh {Get("Channel")}" : "", Get("Receive rate (Mbps)") != "" ? $"{Get("Receive rate (Mbps)")} Mbps" : "" }.Where(s => s != "")),
+            WifiDetail = string.Join(" · ", new[] { Get("Radio type"), Get("Band"), Get("Channel", "kênh {0}"), Get("Receive rate (Mbps)", "{0} Mbps") }.Where(x => x != "")),
         };
     }
 
