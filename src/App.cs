@@ -73,6 +73,15 @@ public sealed partial class App : Application, IXamlMetadataProvider
         services.AddTransient<PreviewFileViewModel>();
         services.AddTransient<OutlookToolViewModel>();
         services.AddTransient<SystemConfigViewModel>();
+        services.AddSingleton<IRamBatteryService, RamBatteryService>();
+        services.AddSingleton<ISystemInfoService, SystemInfoService>();
+        services.AddSingleton<ILicenseService, LicenseService>();
+        services.AddSingleton<IPowerPlanService, PowerPlanService>();
+        services.AddSingleton<ISystemReportService, SystemReportService>();
+        services.AddSingleton<ISystemDashboardService, SystemDashboardService>();
+        services.AddSingleton<IPawnIoService, PawnIoService>();
+        services.AddSingleton<IHardwareMonitorService, HardwareMonitorService>();
+        services.AddTransient<DashboardViewModel>();
         return services.BuildServiceProvider();
     }
 
