@@ -69,35 +69,6 @@ namespace GalvoTor.App.Views
                                 // moment of the call. A property the source changes partway
                                 // through this list may show its old or new value until its own
                                 // notification arrives.
-                                obj1Bindings.Update_Vm_HasAlert(sender_obj1.HasAlert, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_ShowPawnIoBanner(sender_obj1.ShowPawnIoBanner, DATA_CHANGED);
-                                // HasBattery is refreshed on its own, apart from the battery
-                                // texts. A visibility flag and its content can briefly disagree
-                                // after single-property events.
-                                obj1Bindings.Update_Vm_HasBattery(sender_obj1.HasBattery, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_IsSpecLoading(sender_obj1.IsSpecLoading, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_WindowsLicenseText(sender_obj1.WindowsLicenseText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_OfficeLicenseText(sender_obj1.OfficeLicenseText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_SpecScannerText(sender_obj1.SpecScannerText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_SpecPrinterHintText(sender_obj1.SpecPrinterHintText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_SpecPrinterCountText(sender_obj1.SpecPrinterCountText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_SpecPrinterDriverText(sender_obj1.SpecPrinterDriverText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_SpecAppCountText(sender_obj1.SpecAppCountText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_BiosText(sender_obj1.BiosText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_HasRamHardware(sender_obj1.HasRamHardware, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_SpecGpuText(sender_obj1.SpecGpuText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_HasSpecDisks(sender_obj1.HasSpecDisks, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_SpecGpuVramText(sender_obj1.SpecGpuVramText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_SpecGpuVramSharedText(sender_obj1.SpecGpuVramSharedText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_SpecGpuDetailText(sender_obj1.SpecGpuDetailText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_RamSticksSectionTitle(sender_obj1.RamSticksSectionTitle, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_RamInstallAdvice(sender_obj1.RamInstallAdvice, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_ShowRamInstallAdvice(sender_obj1.ShowRamInstallAdvice, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_HasRamChannelLayout(sender_obj1.HasRamChannelLayout, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_RamRunningDisplay(sender_obj1.RamRunningDisplay, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_RamMismatchHint(sender_obj1.RamMismatchHint, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_RamSpeedMismatch(sender_obj1.RamSpeedMismatch, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_RamHwSummary(sender_obj1.RamHwSummary, DATA_CHANGED);
                                 obj1Bindings.Update_Vm_RamChannelDisplay(sender_obj1.RamChannelDisplay, DATA_CHANGED);
                                 obj1Bindings.Update_Vm_BiosSerialText(sender_obj1.BiosSerialText, DATA_CHANGED);
                                 obj1Bindings.Update_Vm_MainboardText(sender_obj1.MainboardText, DATA_CHANGED);
@@ -184,28 +155,6 @@ namespace GalvoTor.App.Views
                                 obj1Bindings.Update_Vm_RamOptSystemWs(sender_obj1.RamOptSystemWs, DATA_CHANGED);
                                 obj1Bindings.Update_Vm_RamOptFlushModified(sender_obj1.RamOptFlushModified, DATA_CHANGED);
                                 obj1Bindings.Update_Vm_RamOptPurgeStandby(sender_obj1.RamOptPurgeStandby, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_RamOptPurgeLowStandby(sender_obj1.RamOptPurgeLowStandby, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_RamText(sender_obj1.RamText, DATA_CHANGED);
-                                // RamPercent and RamText come from separate notifications. A
-                                // source that sets one without the other leaves the gauge and its
-                                // label out of step.
-                                obj1Bindings.Update_Vm_RamPercent(sender_obj1.RamPercent, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_CpuText(sender_obj1.CpuText, DATA_CHANGED);
-                                // The same pairing applies to CpuPercent and CpuText.
-                                obj1Bindings.Update_Vm_CpuPercent(sender_obj1.CpuPercent, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_CpuClockText(sender_obj1.CpuClockText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_CpuNameText(sender_obj1.CpuNameText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_ExportReportText(sender_obj1.ExportReportText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_UptimeText(sender_obj1.UptimeText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_InstalledAppLine(sender_obj1.InstalledAppLine, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_PowerPlanText(sender_obj1.PowerPlanText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_AcText(sender_obj1.AcText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_NetworkText(sender_obj1.NetworkText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_WifiLine(sender_obj1.WifiLine, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_WifiDetail(sender_obj1.WifiDetail, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_NetworkAdapter(sender_obj1.NetworkAdapter, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_AlertText(sender_obj1.AlertText, DATA_CHANGED);
-                                obj1Bindings.Update_Vm_LastRefreshText(sender_obj1.LastRefreshText, DATA_CHANGED);
 
                             }
                         }
@@ -218,173 +167,17 @@ namespace GalvoTor.App.Views
                             // cost nothing.
                             switch(propName)
                             {
-                                case "HasAlert":
+                                case "RamChannelDisplay":
                                     // Every case repeats the typed-sender guard. A matching name
                                     // from a sender of another type is ignored, just as in the
                                     // full refresh.
                                     if (sender_obj1 != null)
                                     {
-                                        obj1Bindings.Update_Vm_HasAlert(sender_obj1.HasAlert, DATA_CHANGED);
+                                        obj1Bindings.Update_Vm_RamChannelDisplay(sender_obj1.RamChannelDisplay, DATA_CHANGED);
                                     }
                                     // Each case ends after one update, so one event refreshes
                                     // exactly one bound property. A source that changes derived
                                     // text along with a value must raise both names.
-                                    break;
-                                case "ShowPawnIoBanner":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_ShowPawnIoBanner(sender_obj1.ShowPawnIoBanner, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "HasBattery":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_HasBattery(sender_obj1.HasBattery, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "IsSpecLoading":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_IsSpecLoading(sender_obj1.IsSpecLoading, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "WindowsLicenseText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_WindowsLicenseText(sender_obj1.WindowsLicenseText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "OfficeLicenseText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_OfficeLicenseText(sender_obj1.OfficeLicenseText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "SpecScannerText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_SpecScannerText(sender_obj1.SpecScannerText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "SpecPrinterHintText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_SpecPrinterHintText(sender_obj1.SpecPrinterHintText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "SpecPrinterCountText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_SpecPrinterCountText(sender_obj1.SpecPrinterCountText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "SpecPrinterDriverText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_SpecPrinterDriverText(sender_obj1.SpecPrinterDriverText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "SpecAppCountText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_SpecAppCountText(sender_obj1.SpecAppCountText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "BiosText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_BiosText(sender_obj1.BiosText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "HasRamHardware":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_HasRamHardware(sender_obj1.HasRamHardware, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "SpecGpuText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_SpecGpuText(sender_obj1.SpecGpuText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "HasSpecDisks":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_HasSpecDisks(sender_obj1.HasSpecDisks, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "SpecGpuVramText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_SpecGpuVramText(sender_obj1.SpecGpuVramText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "SpecGpuVramSharedText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_SpecGpuVramSharedText(sender_obj1.SpecGpuVramSharedText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "SpecGpuDetailText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_SpecGpuDetailText(sender_obj1.SpecGpuDetailText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "RamSticksSectionTitle":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_RamSticksSectionTitle(sender_obj1.RamSticksSectionTitle, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "RamInstallAdvice":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_RamInstallAdvice(sender_obj1.RamInstallAdvice, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "ShowRamInstallAdvice":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_ShowRamInstallAdvice(sender_obj1.ShowRamInstallAdvice, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "HasRamChannelLayout":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_HasRamChannelLayout(sender_obj1.HasRamChannelLayout, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "RamRunningDisplay":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_RamRunningDisplay(sender_obj1.RamRunningDisplay, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "RamMismatchHint":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_RamMismatchHint(sender_obj1.RamMismatchHint, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "RamSpeedMismatch":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_RamSpeedMismatch(sender_obj1.RamSpeedMismatch, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "RamHwSummary":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_RamHwSummary(sender_obj1.RamHwSummary, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "RamChannelDisplay":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_RamChannelDisplay(sender_obj1.RamChannelDisplay, DATA_CHANGED);
-                                    }
                                     break;
                                 case "BiosSerialText":
                                     if (sender_obj1 != null)
@@ -723,116 +516,6 @@ namespace GalvoTor.App.Views
                                     if (sender_obj1 != null)
                                     {
                                         obj1Bindings.Update_Vm_RamOptPurgeStandby(sender_obj1.RamOptPurgeStandby, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "RamOptPurgeLowStandby":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_RamOptPurgeLowStandby(sender_obj1.RamOptPurgeLowStandby, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "RamText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_RamText(sender_obj1.RamText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "RamPercent":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_RamPercent(sender_obj1.RamPercent, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "CpuText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_CpuText(sender_obj1.CpuText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "CpuPercent":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_CpuPercent(sender_obj1.CpuPercent, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "CpuClockText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_CpuClockText(sender_obj1.CpuClockText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "CpuNameText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_CpuNameText(sender_obj1.CpuNameText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "ExportReportText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_ExportReportText(sender_obj1.ExportReportText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "UptimeText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_UptimeText(sender_obj1.UptimeText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "InstalledAppLine":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_InstalledAppLine(sender_obj1.InstalledAppLine, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "PowerPlanText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_PowerPlanText(sender_obj1.PowerPlanText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "AcText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_AcText(sender_obj1.AcText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "NetworkText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_NetworkText(sender_obj1.NetworkText, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "WifiLine":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_WifiLine(sender_obj1.WifiLine, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "WifiDetail":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_WifiDetail(sender_obj1.WifiDetail, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "NetworkAdapter":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_NetworkAdapter(sender_obj1.NetworkAdapter, DATA_CHANGED);
-                                    }
-                                    break;
-                                case "AlertText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_AlertText(sender_obj1.AlertText, DATA_CHANGED);
-                                    }
-                                    break;
-                                // LastRefreshText changes only when the source raises it.
-                                // Refreshing other readouts does not touch this text.
-                                case "LastRefreshText":
-                                    if (sender_obj1 != null)
-                                    {
-                                        obj1Bindings.Update_Vm_LastRefreshText(sender_obj1.LastRefreshText, DATA_CHANGED);
                                     }
                                     break;
                             }
