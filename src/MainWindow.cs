@@ -1,6 +1,7 @@
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using GalvoTor.App.Helpers;
+using GalvoTor.App.Views;
 
 namespace GalvoTor.App;
 
@@ -18,6 +19,9 @@ public sealed class MainWindow : Window
         _nav.Content = _frame;
         _nav.ItemInvoked += OnItemInvoked;
         Content = _nav;
+        AddPage("Tổng quan", "\uE80F", typeof(DashboardPage));
+        _nav.SelectedItem = _nav.MenuItems[0];
+        _frame.Navigate(typeof(DashboardPage));
         WindowIconHelper.Apply(this);
     }
 

@@ -12,11 +12,11 @@ public sealed partial class DashboardPage : Page
         var panel = new StackPanel { Spacing = 8 };
 
         // Tùy chọn tối ưu RAM (hai chiều)
-        panel.Children.Add(CreateOptionCheckBox("RamOptProcessWs"));
-        panel.Children.Add(CreateOptionCheckBox("RamOptSystemWs"));
-        panel.Children.Add(CreateOptionCheckBox("RamOptFlushModified"));
-        panel.Children.Add(CreateOptionCheckBox("RamOptPurgeStandby"));
-        panel.Children.Add(CreateOptionCheckBox("RamOptPurgeLowStandby"));
+        panel.Children.Add(CreateOptionCheckBox("RamOptProcessWs", "Dọn working set tiến trình"));
+        panel.Children.Add(CreateOptionCheckBox("RamOptSystemWs", "Dọn working set hệ thống"));
+        panel.Children.Add(CreateOptionCheckBox("RamOptFlushModified", "Ghi modified list"));
+        panel.Children.Add(CreateOptionCheckBox("RamOptPurgeStandby", "Xóa standby list"));
+        panel.Children.Add(CreateOptionCheckBox("RamOptPurgeLowStandby", "Xóa standby ưu tiên thấp"));
 
         // RAM
         panel.Children.Add(CreateText("RamText"));
@@ -38,10 +38,10 @@ public sealed partial class DashboardPage : Page
         panel.Children.Add(CreateText("CpuNameText"));
 
         // Thao tác nhanh
-        panel.Children.Add(CreateCommandButton("OpenTaskManagerCommand"));
-        panel.Children.Add(CreateCommandButton("OpenDiskCleanupCommand"));
-        panel.Children.Add(CreateCommandButton("RestartExplorerCommand"));
-        panel.Children.Add(CreateCommandButton("OpenWindowsUpdateCommand"));
+        panel.Children.Add(CreateCommandButton("OpenTaskManagerCommand", "📊 Task Manager"));
+        panel.Children.Add(CreateCommandButton("OpenDiskCleanupCommand", "🧹 Dọn dẹp ổ đĩa"));
+        panel.Children.Add(CreateCommandButton("RestartExplorerCommand", "🔄 Khởi động lại Explorer"));
+        panel.Children.Add(CreateCommandButton("OpenWindowsUpdateCommand", "⬆️ Windows Update"));
         var exportButton = CreateCommandButton("ExportReportCommand");
         // This button shows bound text, so the label can change with Vm state.
         exportButton.Content = CreateText("ExportReportText");
@@ -61,15 +61,15 @@ public sealed partial class DashboardPage : Page
 
         // Cảnh báo và làm mới
         panel.Children.Add(CreateText("AlertText"));
-        panel.Children.Add(CreateCommandButton("RefreshAllCommand"));
+        panel.Children.Add(CreateCommandButton("RefreshAllCommand", "🔄 Làm mới tất cả"));
         panel.Children.Add(CreateText("LastRefreshText"));
 
         return panel;
     }
 
-    private CheckBox CreateOptionCheckBox(string path)
+    private CheckBox CreateOptionCheckBox(string path, string caption)
     {
-        var checkBox = new CheckBox();
+        var checkBox = new CheckBox { Content = caption };
         // TwoWay lets a click write the option straight back to Vm, with no separate event
         // handler.
         Bind(checkBox, CheckBox.IsCheckedProperty, path, BindingMode.TwoWay);
@@ -83,9 +83,9 @@ public sealed partial class DashboardPage : Page
         return textBlock;
     }
 
-    private Button CreateCommandButton(string path)
+    private Button CreateCommandButton(string path, string caption = null)
     {
-        var button = new Button();
+        var button = new Button { Content = caption };
         // Commands are bound OneTime, so each command property must already be set on Vm when the
         // button is built. Replacing the command later does not reach the button.
         Bind(button, Button.CommandProperty, path, BindingMode.OneTime);
