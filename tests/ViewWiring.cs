@@ -40,7 +40,7 @@ public static class ViewWiring
                 continue;
             }
 
-            foreach (var attribute in element.Attributes().Where(a => a.Name.Namespace == XNamespace.None && !a.Name.LocalName.Contains('.')))
+            foreach (var attribute in element.Attributes().Where(a => a.Name.Namespace == XNamespace.None && !a.IsNamespaceDeclaration && !a.Name.LocalName.Contains('.')))
             {
                 var name = attribute.Name.LocalName;
                 if (type.GetEvent(name) != null)

@@ -170,7 +170,7 @@ public sealed partial class DashboardPage
                 case 235: obj235 = (TextBlock)target; break;
                 case 237: obj237 = (TextBlock)target; break;
                 case 240: obj240 = (TextBlock)target; break;
-                case 241: obj241 = (ToggleSwitch)target; ToggleSwitchTwoWay(obj241, v => dataRoot.MemoryCompressionOn = v); break;
+                case 241: obj241 = (ToggleSwitch)target; break;
                 case 242: obj242 = (TextBlock)target; break;
                 case 243: obj243 = (Button)target; break;
                 case 244: obj244 = (CheckBox)target; CheckBoxTwoWay(obj244, v => dataRoot.RamOptProcessWs = v); break;
@@ -187,12 +187,9 @@ public sealed partial class DashboardPage
 
         public IComponentConnector GetBindingConnector(int connectionId, object target) => null;
 
-        // TwoWay: what the user changes goes back to the view model once the first update is done.
+        // TwoWay: what the user ticks goes back to the view model once the first update is done.
         private void CheckBoxTwoWay(CheckBox box, Action<bool> set) =>
             box.RegisterPropertyChangedCallback(ToggleButton.IsCheckedProperty, (_, _) => { if (initialized) set(box.IsChecked == true); });
-
-        private void ToggleSwitchTwoWay(ToggleSwitch toggle, Action<bool> set) =>
-            toggle.RegisterPropertyChangedCallback(ToggleSwitch.IsOnProperty, (_, _) => { if (initialized) set(toggle.IsOn); });
 
         private IValueConverter LookupConverter(string key) =>
             converterLookupRoot.TryGetTarget(out var page)
