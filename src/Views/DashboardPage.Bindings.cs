@@ -47,6 +47,13 @@ public sealed partial class DashboardPage
         Bindings.Initialize();
     }
 
+    // The live timer runs only while the page is shown (LoadAllAsync starts it again).
+    protected override void OnNavigatedFrom(Microsoft.UI.Xaml.Navigation.NavigationEventArgs e)
+    {
+        base.OnNavigatedFrom(e);
+        Vm.StopMonitor();
+    }
+
     // Named elements reach their fields through XamlLoader; only obj<N> go through the bindings.
     public void Connect(int connectionId, object target) { }
 
