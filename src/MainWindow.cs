@@ -20,6 +20,7 @@ public sealed class MainWindow : Window
         _nav.Content = _frame;
         _nav.ItemInvoked += OnItemInvoked;
         _nav.PaneFooter = new NavMonitorFooter();
+        AddPage("Tổng quan", "\uE80F", typeof(DashboardPage));
         AddPage("Cấu hình hệ thống", "\uE713", typeof(SystemConfigPage));
         AddPage("Chính sách", "\uE8D7", typeof(PolicyPage));
         AddPage("BitLocker", "\uE72E", typeof(BitLockerPage));
@@ -28,6 +29,8 @@ public sealed class MainWindow : Window
         AddPage("Sửa lỗi Windows", "\uE90F", typeof(WindowsRepairPage));
         _nav.MenuItems.Add(new NavigationViewItem { Content = "Thiết lập nhanh", Icon = new FontIcon { Glyph = "\uE945" }, Tag = "quicksetup", SelectsOnInvoked = false });
         Content = _nav;
+        _nav.SelectedItem = _nav.MenuItems[0];
+        _frame.Navigate(typeof(DashboardPage));
         WindowIconHelper.Apply(this);
     }
 
