@@ -54,6 +54,23 @@ public sealed partial class App : Application, IXamlMetadataProvider
         Bootstrap.Shutdown();
     }
 
+    /// <summary>
+    /// The elevated copy starts while this one is still closing: the single-instance mutex is let
+    /// go first (and taken back when the restart is refused).
+    /// </summary>
+    public static bool RestartAsAdmin()
+    {
+        _guard.Dispose();
+        if (AdminHelper.TryRestartAsAdmin())
+        {
+            Current.Exit();
+            return true;
+        }
+
+        _guard = new SingleInstanceGuard();
+        return false;
+    }
+
     private static IServiceProvider ConfigureServices()
     {
         var services = new ServiceCollection();

@@ -1,7 +1,6 @@
 using System.Globalization;
 using System.Text.RegularExpressions;
 using CommunityToolkit.Mvvm.Input;
-using Microsoft.UI.Xaml;
 using GalvoTor.App.Helpers;
 using GalvoTor.Core.Services;
 
@@ -250,9 +249,7 @@ public sealed partial class DashboardViewModel
     [RelayCommand]
     private void ElevateForSensors()
     {
-        if (AdminHelper.TryRestartAsAdmin())
-            Application.Current.Exit();
-        else
+        if (!App.RestartAsAdmin())
             PawnIoStatusText = "⚠️ Chưa được cấp quyền quản trị (đã hủy UAC?)";
     }
 
