@@ -151,8 +151,10 @@ public sealed partial class DashboardViewModel
 
     private Task LoadLicensesAsync() => Guard(async () =>
     {
+        // Windows first: it starts the one fresh SoftwareLicensingProduct query that Office then shares.
+        var windows = _lic.GetWindowsLicenseAsync();
         var office = _lic.GetOfficeLicenseAsync();
-        WindowsLicenseText = await _lic.GetWindowsLicenseAsync();
+        WindowsLicenseText = await windows;
         OfficeLicenseText = await office;
     }, e => (WindowsLicenseText, OfficeLicenseText) = (e, ""));
 
