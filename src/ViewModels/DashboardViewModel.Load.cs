@@ -225,7 +225,8 @@ public sealed partial class DashboardViewModel
 
         foreach (var t in PolicyToggles) t.PropertyChanged -= OnPolicyToggleChanged;
         PolicyToggles.Clear();
-        foreach (var p in machine)
+        // WMIC is switched through DISM on the policy page; Set ignores it, so no toggle here.
+        foreach (var p in machine.Where(p => p.Id != "wmic"))
         {
             var t = new DashboardSecurityToggle { Id = p.Id, Label = p.Name, Kind = "lock", SystemOnly = true, IsOn = p.IsOn };
             t.RefreshTone();
