@@ -81,7 +81,7 @@ public sealed partial class SystemConfigViewModel
     /// <summary>"3 dòng chặn · 12 dòng": active entries (not blank, not comments) of all lines.</summary>
     public static string HostsPreview(string hosts)
     {
-        var lines = (hosts ?? "").Replace("\r", "").Split('\n');
+        var lines = (hosts ?? "").Replace("\r\n", "\n").Replace('\r', '\n').Split('\n');
         if (lines.Length > 0 && lines[^1].Length == 0) lines = lines[..^1];
         var active = lines.Count(l => l.Trim().Length > 0 && !l.TrimStart().StartsWith('#'));
         return $"{active} dòng chặn · {lines.Length} dòng";

@@ -172,7 +172,8 @@ public sealed partial class SystemConfigViewModel
     [RelayCommand]
     private Task SaveHostsAsync()
     {
-        var content = HostsContent ?? "";
+        // The TextBox gives lines ending in \r only; the hosts file gets \r\n.
+        var content = (HostsContent ?? "").Replace("\r\n", "\n").Replace('\r', '\n').Replace("\n", "\r\n");
         return RunToolStepAsync("Lưu file hosts", async log =>
         {
             await Task.Run(() => _sys.WriteHosts(content));
