@@ -98,7 +98,7 @@ public sealed partial class SystemConfigViewModel
         return RunToolStepAsync($"Sao lưu driver vào {dir}", async log =>
         {
             var ok = await _sys.BackupDriversAsync(dir, log);
-            var count = Directory.Exists(dir) ? Directory.GetFiles(dir, "*.inf", SearchOption.AllDirectories).Length : 0;
+            var count = Directory.Exists(dir) ? Directory.GetFiles(dir, "*.inf", new EnumerationOptions { RecurseSubdirectories = true }).Length : 0;
             DriverHint = $"Đã sao lưu {count} gói driver vào {dir}";
             return ok;
         });
@@ -109,7 +109,7 @@ public sealed partial class SystemConfigViewModel
     {
         var dir = DriverDir?.Trim() ?? "";
         if (dir.Length == 0 || !Directory.Exists(dir) ||
-            Directory.GetFiles(dir, "*.inf", SearchOption.AllDirectories).Length == 0)
+            Directory.GetFiles(dir, "*.inf", new EnumerationOptions { RecurseSubdirectories = true }).Length == 0)
         {
             AppendLog($"⚠️ Thư mục \"{dir}\" không có file .inf nào để cài lại.");
             return Task.CompletedTask;
