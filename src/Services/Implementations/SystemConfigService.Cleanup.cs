@@ -351,7 +351,7 @@ public sealed partial class SystemConfigService
             return ("msiexec.exe", $"/x {guid.Value} /qn /norestart");
         var (file, args) = SplitCommand(uninstall);
         var exe = file[(file.LastIndexOfAny(['\\', '/']) + 1)..].ToLowerInvariant();
-        if (exe.StartsWith("unins") && !args.Contains("/VERYSILENT", StringComparison.OrdinalIgnoreCase))
+        if (Regex.IsMatch(exe, @"^unins\d") && !args.Contains("/VERYSILENT", StringComparison.OrdinalIgnoreCase))
             args = (args + " /VERYSILENT /SUPPRESSMSGBOXES /NORESTART").Trim();
         else if (exe.StartsWith("uninst") && !Regex.IsMatch(args, @"(^|\s)/S(\s|$)"))
             args = (args + " /S").Trim();
