@@ -333,5 +333,5 @@ public sealed partial class SystemConfigViewModel
 
     [RelayCommand]
     private Task PromptAdminCredentialsAsync() =>
-        WriteUacStepAsync("UAC hỏi tài khoản admin", _ => (null, 1));
+        WriteUacStepAsync("UAC hỏi tài khoản admin", _ => (null, 3));
 }
