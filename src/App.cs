@@ -129,12 +129,15 @@ public sealed partial class App : Application, IXamlMetadataProvider
 
     public XmlnsDefinition[] GetXmlnsDefinitions() => _winUi.GetXmlnsDefinitions();
 
-    /// <summary>Activates one of the app's pages; everything else is the base Page's answer.</summary>
+    /// <summary>
+    /// Activates one of the app's pages. The WinUI controls' provider only describes its own controls
+    /// (no Page), so the base type is null and WinUI's import reads ContentProperty from it.
+    /// </summary>
     private sealed partial class PageXamlType(Type type, IXamlType baseType) : IXamlType
     {
         public IXamlType BaseType => baseType;
         public IXamlType BoxedType => null;
-        public IXamlMember ContentProperty => baseType.ContentProperty;
+        public IXamlMember ContentProperty => baseType?.ContentProperty;
         public string FullName => type.FullName;
         public bool IsArray => false;
         public bool IsBindable => false;
@@ -149,7 +152,7 @@ public sealed partial class App : Application, IXamlMetadataProvider
         public void AddToMap(object instance, object key, object item) => throw new NotSupportedException();
         public void AddToVector(object instance, object item) => throw new NotSupportedException();
         public object CreateFromString(string value) => throw new NotSupportedException();
-        public IXamlMember GetMember(string name) => baseType.GetMember(name);
+        public IXamlMember GetMember(string name) => baseType?.GetMember(name);
         public void RunInitializer() { }
     }
 }
