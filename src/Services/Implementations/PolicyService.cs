@@ -43,15 +43,23 @@ public sealed class PolicyService(IAdvancedToolsService advanced) : IPolicyServi
         var d = Definitions.FirstOrDefault(x => x.Id == id)
                 ?? throw new ArgumentException("Không có policy " + id, nameof(id));
         var root = system ? Registry.LocalMachine : Registry.CurrentUser;
-        if (on)
+        try
         {
-            using var key = root.CreateSubKey(d.Key, true);
-            key.SetValue(d.Id, d.Data, RegistryValueKind.DWord);
+            if (on)
+            {
+                using var key = root.CreateSubKey(d.Key, true);
+                key.SetValue(d.Id, d.Data, RegistryValueKind.DWord);
+            }
+            else
+            {
+                using var key = root.OpenSubKey(d.Key, true);
+                key?.DeleteValue(d.Id, false);
+            }
         }
-        else
+        catch (Exception ex) when (ex is UnauthorizedAccessException or System.Security.SecurityException)
         {
-            using var key = root.OpenSubKey(d.Key, true);
-            key?.DeleteValue(d.Id, false);
+            // Policies keys (HKCU ones too) are writable only elevated; callers read the state back
+            // and show it, and "lock / allow all" has no catch of its own.
         }
     }
 
