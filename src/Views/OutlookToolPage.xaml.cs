@@ -4,7 +4,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Navigation;
-using Windows.Storage.Pickers;
+using Microsoft.Windows.Storage.Pickers;
 
 namespace GalvoTor.App.Views;
 
@@ -26,9 +26,7 @@ public sealed partial class OutlookToolPage : Page
 
     private async void BrowseDestination_Click(object sender, RoutedEventArgs e)
     {
-        var picker = new FolderPicker();
-        picker.FileTypeFilter.Add("*");
-        InitializeWithWindow(picker);
+        var picker = new FolderPicker(App.CurrentWindow.AppWindow.Id);
         var folder = await picker.PickSingleFolderAsync();
         if (folder != null)
             Vm.DestinationPath = folder.Path;
@@ -36,15 +34,11 @@ public sealed partial class OutlookToolPage : Page
 
     private async void PickDataFile_Click(object sender, RoutedEventArgs e)
     {
-        var picker = new FileOpenPicker();
+        var picker = new FileOpenPicker(App.CurrentWindow.AppWindow.Id);
         foreach (var ext in new[] { ".ost", ".pst", ".nst" })
             picker.FileTypeFilter.Add(ext);
-        InitializeWithWindow(picker);
         var file = await picker.PickSingleFileAsync();
         if (file != null)
             Vm.AddOrSelectDataFile(file.Path);
     }
-
-    private static void InitializeWithWindow(object picker) =>
-        WinRT.Interop.InitializeWithWindow.Initialize(picker, WinRT.Interop.WindowNative.GetWindowHandle(App.CurrentWindow));
 }

@@ -4,7 +4,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Windows.ApplicationModel.DataTransfer;
-using Windows.Storage.Pickers;
+using Microsoft.Windows.Storage.Pickers;
 
 namespace GalvoTor.App.Views;
 
@@ -30,9 +30,8 @@ public sealed partial class PreviewFilePage : Page
 
     private async void Browse_Click(object sender, RoutedEventArgs e)
     {
-        var picker = new FolderPicker();
-        picker.FileTypeFilter.Add("*");
-        WinRT.Interop.InitializeWithWindow.Initialize(picker, WinRT.Interop.WindowNative.GetWindowHandle(App.CurrentWindow));
+        // Windows.Storage.Pickers throw when the app runs elevated; the App SDK pickers do not.
+        var picker = new FolderPicker(App.CurrentWindow.AppWindow.Id);
         var folder = await picker.PickSingleFolderAsync();
         if (folder != null)
             Vm.SetTargetFromUi(folder.Path);
