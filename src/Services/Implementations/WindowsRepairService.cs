@@ -78,9 +78,9 @@ internal sealed class RepairSteps(IProcessRunner proc)
 
     public async Task<bool> RestartSpoolerAsync(bool clearQueue, Action<string> log, CancellationToken ct)
     {
-        var ok = await RunAsync("net", "stop spooler", log, ct).ConfigureAwait(false);
-        if (clearQueue)
-            ok &= ClearPrintQueue(log);
+        // net stop fails on a spooler that is already stopped; the start tells whether it runs again.
+        await RunAsync("net", "stop spooler /y", log, ct).ConfigureAwait(false);
+        var ok = !clearQueue || ClearPrintQueue(log);
         ok &= await RunAsync("net", "start spooler", log, ct).ConfigureAwait(false);
         return ok;
     }
