@@ -11,10 +11,7 @@ public sealed class ProcessRunner : IProcessRunner
         try
         {
             if (UsesShell(file))
-            {
-                Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = true })?.Dispose();
-                return 0;
-            }
+                return StartThroughShell(file, args, onLine);
 
             using var process = new Process
             {
@@ -42,6 +39,27 @@ public sealed class ProcessRunner : IProcessRunner
             }
 
             return process.ExitCode;
+        }
+        catch (Win32Exception ex) when (ex.NativeErrorCode == ErrorElevationRequired)
+        {
+            // A program that asks for elevation (netplwiz …) starts through the shell's UAC prompt.
+            return StartThroughShell(file, args, onLine);
+        }
+        catch (Win32Exception ex)
+        {
+            onLine?.Invoke($"❌ Không chạy được {file}: {ex.Message}");
+            return -1;
+        }
+    }
+
+    private const int ErrorElevationRequired = 740;
+
+    private static int StartThroughShell(string file, string args, Action<string> onLine)
+    {
+        try
+        {
+            Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = true })?.Dispose();
+            return 0;
         }
         catch (Win32Exception ex)
         {
