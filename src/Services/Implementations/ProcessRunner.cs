@@ -23,8 +23,10 @@ public sealed class ProcessRunner : IProcessRunner
                     CreateNoWindow = true,
                 },
             };
-            process.OutputDataReceived += (_, e) => { if (e.Data != null) onLine?.Invoke(e.Data); };
-            process.ErrorDataReceived += (_, e) => { if (e.Data != null) onLine?.Invoke(e.Data); };
+            // stdout and stderr arrive on two threads; callers get one line at a time.
+            var gate = new object();
+            process.OutputDataReceived += (_, e) => { if (e.Data != null) lock (gate) onLine?.Invoke(e.Data); };
+            process.ErrorDataReceived += (_, e) => { if (e.Data != null) lock (gate) onLine?.Invoke(e.Data); };
             process.Start();
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
