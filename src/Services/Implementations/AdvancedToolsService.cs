@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System.Management;
-using System.Text;
 using Microsoft.Win32;
 using GalvoTor.Core.Services;
 
@@ -218,10 +217,7 @@ public sealed class AdvancedToolsService(IProcessRunner proc) : IAdvancedToolsSe
     }
 
     private Task RunPowerShellAsync(string script, Action<string> log) =>
-        RunCheckedAsync("powershell.exe",
-            "-NoProfile -NonInteractive -ExecutionPolicy Bypass -EncodedCommand " +
-            Convert.ToBase64String(Encoding.Unicode.GetBytes("$ErrorActionPreference = 'Stop'\n" + script)),
-            log);
+        RunCheckedAsync("powershell.exe", ProcessRunnerExtensions.PowerShellArgs("$ErrorActionPreference = 'Stop'\n" + script), log);
 
     private async Task RunCheckedAsync(string file, string args, Action<string> log)
     {

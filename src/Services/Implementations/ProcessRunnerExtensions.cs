@@ -1,3 +1,4 @@
+using System.Text;
 using GalvoTor.Core.Services;
 
 namespace GalvoTor.App.Services.Implementations;
@@ -11,4 +12,8 @@ internal static class ProcessRunnerExtensions
         await proc.RunAsync(file, args, ct, l => { lock (lines) lines.Add(l); }).ConfigureAwait(false);
         return lines;
     }
+
+    /// <summary>powershell.exe arguments that run the script as given (encoded, so no quoting).</summary>
+    public static string PowerShellArgs(string script) =>
+        "-NoProfile -NonInteractive -ExecutionPolicy Bypass -EncodedCommand " + Convert.ToBase64String(Encoding.Unicode.GetBytes(script));
 }

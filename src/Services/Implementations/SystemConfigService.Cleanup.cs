@@ -259,9 +259,7 @@ public sealed partial class SystemConfigService
     }
 
     private Task<int> RunPowerShellAsync(string script, Action<string> onLine, CancellationToken ct) =>
-        _proc.RunAsync("powershell.exe",
-            "-NoProfile -NonInteractive -ExecutionPolicy Bypass -EncodedCommand " + Convert.ToBase64String(Encoding.Unicode.GetBytes(script)),
-            ct, onLine);
+        _proc.RunAsync("powershell.exe", ProcessRunnerExtensions.PowerShellArgs(script), ct, onLine);
 
     public async Task<IReadOnlyList<BloatApp>> GetAppxPackagesAsync(Action<string> log, CancellationToken ct)
     {
