@@ -242,6 +242,15 @@ public sealed partial class DashboardViewModel
         try
         {
             _policy.Set(t.Id, t.IsOn, t.SystemOnly);
+            // Set swallows access denied: when the machine still reads the old state, put the switch back.
+            var live = _policy.GetPolicies(t.SystemOnly).FirstOrDefault(p => p.Id == t.Id);
+            if (live is not null && live.IsOn != t.IsOn)
+            {
+                ShowAlert($"❌ Không đổi được “{t.Label}” — cần chạy ứng dụng với quyền Admin.");
+                t.PropertyChanged -= OnPolicyToggleChanged;
+                t.IsOn = live.IsOn;
+                t.PropertyChanged += OnPolicyToggleChanged;
+            }
         }
         catch (Exception ex)
         {

@@ -200,10 +200,6 @@ public sealed partial class PolicyViewModel : ObservableObject
         _suppressToggle = false;
         IsBusy = true;
 
-        // Captured before the await because the DISM progress callback may arrive on another
-        // thread; AppendLog must run on the UI queue, or directly when no queue exists.
-        var dq = Microsoft.UI.Dispatching.DispatcherQueue.GetForCurrentThread();
-
         try
         {
             if (!AdminHelper.IsRunningAsAdmin())
@@ -216,6 +212,10 @@ public sealed partial class PolicyViewModel : ObservableObject
                 _suppressToggle = false;
                 return;
             }
+
+            // Captured before the await because the DISM progress callback may arrive on another
+            // thread; AppendLog must run on the UI queue, or directly when no queue exists.
+            var dq = Microsoft.UI.Dispatching.DispatcherQueue.GetForCurrentThread();
 
             AppendLog(wantDisable
                 ? "▶ DISM /Online /Remove-Capability /CapabilityName:WMIC~~~~  (tắt WMIC)"
@@ -283,7 +283,7 @@ public sealed partial class PolicyViewModel : ObservableObject
         foreach (var item in Policies.Where(x => x.Id != "wmic").ToList())
             _policy.Set(item.Id, true, UseSystem);
 
-        // WMIC goes through DISM only when its state actually needs to change; otherwise a full
+        // WMIC goes through DISM only when its state actually needs to change; then a full
         // Reload re-reads every row.
         var wmic = Policies.FirstOrDefault(x => x.Id == "wmic");
         if (wmic is not null && !_advanced.IsWmicLocked())
@@ -295,10 +295,8 @@ public sealed partial class PolicyViewModel : ObservableObject
             _suppressToggle = false;
             await ApplyWmicAsync(wmic);
         }
-        else
-        {
-            Reload();
-        }
+
+        Reload();
     }
 
     [RelayCommand]
@@ -315,10 +313,8 @@ public sealed partial class PolicyViewModel : ObservableObject
             _suppressToggle = false;
             await ApplyWmicAsync(wmic);
         }
-        else
-        {
-            Reload();
-        }
+
+        Reload();
     }
 
     [RelayCommand]

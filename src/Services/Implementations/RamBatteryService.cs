@@ -161,7 +161,11 @@ public sealed class RamBatteryService(IProcessRunner proc) : IRamBatteryService
             }
             steps.Add($"✅ Dọn working set của {done} tiến trình");
         }
-        if (o.SystemWorkingSets) steps.Add(MemoryListCommand(MemoryEmptyWorkingSets, "Dọn working set hệ thống"));
+        // Flushing the system file cache is how the system working set is emptied.
+        if (o.SystemWorkingSets)
+            steps.Add(SetSystemFileCacheSize(-1, -1, 0)
+                ? "✅ Dọn working set hệ thống"
+                : $"❌ Dọn working set hệ thống: lỗi {Marshal.GetLastWin32Error()} (cần quyền quản trị)");
         if (o.FlushModified) steps.Add(MemoryListCommand(MemoryFlushModifiedList, "Ghi danh sách Modified"));
         if (o.PurgeStandby) steps.Add(MemoryListCommand(MemoryPurgeStandbyList, "Xả danh sách Standby"));
         if (o.PurgeLowStandby) steps.Add(MemoryListCommand(MemoryPurgeLowPriorityStandbyList, "Xả Standby ưu tiên thấp"));
@@ -196,7 +200,7 @@ public sealed class RamBatteryService(IProcessRunner proc) : IRamBatteryService
     }
 
     private const int SystemMemoryListInformation = 80;
-    private const int MemoryEmptyWorkingSets = 2, MemoryFlushModifiedList = 3, MemoryPurgeStandbyList = 4, MemoryPurgeLowPriorityStandbyList = 5;
+    private const int MemoryFlushModifiedList = 3, MemoryPurgeStandbyList = 4, MemoryPurgeLowPriorityStandbyList = 5;
     private const uint ProcessSetQuota = 0x0100, ProcessQueryLimitedInformation = 0x1000;
     private const uint TokenAdjustPrivileges = 0x0020, TokenQuery = 0x0008, SePrivilegeEnabled = 0x2;
 
@@ -219,6 +223,7 @@ public sealed class RamBatteryService(IProcessRunner proc) : IRamBatteryService
     [DllImport("ntdll.dll")] private static extern int NtSetSystemInformation(int infoClass, ref int info, int length);
     [DllImport("kernel32.dll", SetLastError = true)] private static extern IntPtr OpenProcess(uint access, bool inherit, int pid);
     [DllImport("kernel32.dll")] private static extern bool CloseHandle(IntPtr handle);
+    [DllImport("kernel32.dll", SetLastError = true)] private static extern bool SetSystemFileCacheSize(nint minimum, nint maximum, uint flags);
     [DllImport("psapi.dll")] private static extern bool EmptyWorkingSet(IntPtr process);
     [DllImport("kernel32.dll")] private static extern bool GlobalMemoryStatusEx(ref MemoryStatusEx status);
     [DllImport("advapi32.dll", SetLastError = true)] private static extern bool OpenProcessToken(IntPtr process, uint access, out IntPtr token);

@@ -6,8 +6,8 @@ namespace GalvoTor.App.Services.Implementations;
 
 /// <summary>
 /// CPU load from GetSystemTimes between calls, memory load from GlobalMemoryStatusEx, and what
-/// WMI tells about temperature, GPU load and fans (read at most every 10 s: WMI is slow and the
-/// footer asks every 2 s on the UI thread).
+/// WMI tells about temperature, GPU load and fans (read at most every 10 s on a background task:
+/// WMI is slow and the footer asks every 2 s on the UI thread, so it gets the last values at once).
 /// </summary>
 public sealed class SystemMonitorService : ISystemMonitorService
 {
@@ -15,6 +15,8 @@ public sealed class SystemMonitorService : ISystemMonitorService
     private readonly Lock _lock = new();
     private long _lastIdle, _lastKernel, _lastUser;
     private DateTime _sensorsReadAt = DateTime.MinValue;
+    private bool _sensorsReading;
+    private double _cpu;
     private double? _temperature;
     private string _gpuLine = "", _fanLine = "";
 
@@ -27,12 +29,10 @@ public sealed class SystemMonitorService : ISystemMonitorService
             if (!GlobalMemoryStatusEx(ref mem))
                 throw new InvalidOperationException("GlobalMemoryStatusEx thất bại");
 
-            if (DateTime.UtcNow - _sensorsReadAt > SensorAge)
+            if (!_sensorsReading && DateTime.UtcNow - _sensorsReadAt > SensorAge)
             {
-                _temperature = ReadCpuTemperature();
-                _gpuLine = ReadGpuLine();
-                _fanLine = ReadFanLine();
-                _sensorsReadAt = DateTime.UtcNow;
+                _sensorsReading = true;
+                _ = Task.Run(ReadSensors);
             }
 
             return new SystemSnapshot
@@ -45,15 +45,31 @@ public sealed class SystemMonitorService : ISystemMonitorService
         }
     }
 
-    /// <summary>Busy share of the time since the previous call (kernel time includes idle time).</summary>
+    private void ReadSensors()
+    {
+        try
+        {
+            var (temperature, gpu, fan) = (ReadCpuTemperature(), ReadGpuLine(), ReadFanLine());
+            lock (_lock)
+                (_temperature, _gpuLine, _fanLine) = (temperature, gpu, fan);
+        }
+        finally
+        {
+            lock (_lock)
+                (_sensorsReadAt, _sensorsReading) = (DateTime.UtcNow, false);
+        }
+    }
+
+    /// <summary>Busy share of the time since the previous call (kernel time includes idle time); calls within one tick keep the previous figure.</summary>
     private double ReadCpuPercent()
     {
         if (!GetSystemTimes(out var idle, out var kernel, out var user))
             throw new InvalidOperationException("GetSystemTimes thất bại");
         var idleDelta = idle - _lastIdle;
         var total = kernel - _lastKernel + (user - _lastUser);
+        if (total <= 0) return _cpu;
         (_lastIdle, _lastKernel, _lastUser) = (idle, kernel, user);
-        return total <= 0 ? 0 : Math.Clamp((total - idleDelta) * 100.0 / total, 0, 100);
+        return _cpu = Math.Clamp((total - idleDelta) * 100.0 / total, 0, 100);
     }
 
     /// <summary>Hottest ACPI thermal zone; the value is in tenths of a kelvin. Null when none answers.</summary>
