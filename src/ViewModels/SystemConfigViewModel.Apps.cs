@@ -259,7 +259,7 @@ public sealed partial class SystemConfigViewModel
     [RelayCommand]
     private async Task DeleteSelectedLeftoversAsync()
     {
-        var sel = Leftovers.Where(i => i.IsSelected).ToList();
+        var sel = VisibleLeftovers.Where(i => i.IsSelected).ToList();
         if (sel.Count == 0)
         {
             AppendLog("⚠️ Chưa chọn tàn dư nào.");

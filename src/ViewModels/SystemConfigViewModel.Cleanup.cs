@@ -173,9 +173,9 @@ public sealed partial class SystemConfigViewModel
     [RelayCommand]
     private void DeselectAllAppCache() { foreach (var g in AppCacheGroups) g.IsSelected = false; }
 
+    /// <summary>Closes the selected apps, so it goes through the confirmation that names them.</summary>
     [RelayCommand]
-    private async Task CleanAppCacheAsync() =>
-        await RunCleanAsync(AppCacheTargets(signOut: false), "Đang dọn cache ứng dụng");
+    private void CleanAppCache() => AskCleanConfirm(AppCacheTargets(signOut: false), "Đang dọn cache ứng dụng");
 
     /// <summary>Deletes the selected apps' data folders too (they sign out and start fresh), after confirmation.</summary>
     [RelayCommand]

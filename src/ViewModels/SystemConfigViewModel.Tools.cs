@@ -109,7 +109,7 @@ public sealed partial class SystemConfigViewModel
     {
         var dir = DriverDir?.Trim() ?? "";
         if (dir.Length == 0 || !Directory.Exists(dir) ||
-            Directory.GetFiles(dir, "*.inf", new EnumerationOptions { RecurseSubdirectories = true }).Length == 0)
+            !Directory.EnumerateFiles(dir, "*.inf", new EnumerationOptions { RecurseSubdirectories = true }).Any())
         {
             AppendLog($"⚠️ Thư mục \"{dir}\" không có file .inf nào để cài lại.");
             return Task.CompletedTask;

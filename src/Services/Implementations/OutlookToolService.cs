@@ -126,11 +126,14 @@ public sealed class OutlookToolService : IOutlookToolService
         if (!File.Exists(path))
             return new OutlookCompactResult(false, "Không tìm thấy file: " + path, 0);
 
-        var before = new FileInfo(path).Length;
+        // A data file moved by this page is a symbolic link of length 0: measure its final target.
+        long Size() => new FileInfo(File.ResolveLinkTarget(path, true)?.FullName ?? path).Length;
+        long before = 0;
         dynamic app = null, ns = null, store = null;
         var added = false;
         try
         {
+            before = Size();
             progress?.Invoke(new OutlookProgress(0, "Mở Outlook (COM)…", true));
             var type = Type.GetTypeFromProgID("Outlook.Application");
             if (type == null)
@@ -163,7 +166,7 @@ public sealed class OutlookToolService : IOutlookToolService
             while (clock.Elapsed < TimeSpan.FromMinutes(5) && clock.Elapsed - stableSince < TimeSpan.FromSeconds(30))
             {
                 Thread.Sleep(2000);
-                var now = new FileInfo(path).Length;
+                var now = Size();
                 if (now != last)
                 {
                     last = now;
@@ -176,7 +179,7 @@ public sealed class OutlookToolService : IOutlookToolService
             if (added)
                 ns.RemoveStore(root);
 
-            var after = new FileInfo(path).Length;
+            var after = Size();
             progress?.Invoke(new OutlookProgress(100, "Xong", false));
             return after < before
                 ? new OutlookCompactResult(true, $"{Path.GetFileName(path)}: {Mb(before)} → {Mb(after)}", after)
@@ -187,6 +190,10 @@ public sealed class OutlookToolService : IOutlookToolService
         catch (Exception ex) when (ex is COMException or Microsoft.CSharp.RuntimeBinder.RuntimeBinderException or InvalidCastException)
         {
             return new OutlookCompactResult(false, "Outlook COM lỗi: " + ex.Message, before);
+        }
+        catch (Exception ex)
+        {
+            return new OutlookCompactResult(false, "Không nén được: " + ex.Message, before);
         }
         finally
         {

@@ -97,7 +97,7 @@ public sealed partial class SystemConfigService
         return found;
     });
 
-    public Task EnableBitLockerAsync(string mount, Action<string> log) => RunManageBdeAsync($"-on {mount}", log);
+    public Task EnableBitLockerAsync(string mount, Action<string> log) => RunManageBdeAsync($"-on {mount} -RecoveryPassword", log);
 
     public Task DisableBitLockerAsync(string mount, Action<string> log) => RunManageBdeAsync($"-off {mount}", log);
 

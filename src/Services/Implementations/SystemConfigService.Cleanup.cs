@@ -235,7 +235,9 @@ public sealed partial class SystemConfigService
     public static List<BloatApp> ParseAppxJson(string json)
     {
         var list = new List<BloatApp>();
-        if (string.IsNullOrWhiteSpace(json)) return list;
+        // stderr shares the output: progress records come as "#< CLIXML" lines beside the one JSON line.
+        json = json.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith('[') || l.StartsWith('{'));
+        if (json is null) return list;
         using var doc = JsonDocument.Parse(json);
         var items = doc.RootElement.ValueKind == JsonValueKind.Array ? doc.RootElement.EnumerateArray().ToList() : [doc.RootElement];
         string Str(JsonElement e, string n) => e.TryGetProperty(n, out var v) && v.ValueKind != JsonValueKind.Null ? v.ToString() : "";
@@ -265,7 +267,7 @@ public sealed partial class SystemConfigService
     {
         var sb = new StringBuilder();
         var code = await RunPowerShellAsync(
-            "Get-AppxPackage -AllUsers | Select-Object Name,PackageFullName,PublisherId," +
+            "$ProgressPreference='SilentlyContinue'; Get-AppxPackage -AllUsers | Select-Object Name,PackageFullName,PublisherId," +
             "@{n='Version';e={\"$($_.Version)\"}},NonRemovable,IsFramework,@{n='SignatureKind';e={\"$($_.SignatureKind)\"}} | ConvertTo-Json -Compress",
             l => sb.AppendLine(l), ct).ConfigureAwait(false);
         if (code != 0)
@@ -279,7 +281,7 @@ public sealed partial class SystemConfigService
     public async Task<bool> RemoveAppxAsync(BloatApp app, bool provisioned, Action<string> log)
     {
         string Q(string s) => "'" + s.Replace("'", "''") + "'";
-        var script = "$ErrorActionPreference='Stop'; try { Remove-AppxPackage -Package " + Q(app.PackageFullName) + " -AllUsers; ";
+        var script = "$ProgressPreference='SilentlyContinue'; $ErrorActionPreference='Stop'; try { Remove-AppxPackage -Package " + Q(app.PackageFullName) + " -AllUsers; ";
         if (provisioned)
             script += "Get-AppxProvisionedPackage -Online | Where-Object DisplayName -eq " + Q(app.Name) + " | Remove-AppxProvisionedPackage -Online | Out-Null; ";
         script += "} catch { Write-Output $_.Exception.Message; exit 1 }";
@@ -337,7 +339,8 @@ public sealed partial class SystemConfigService
 
     /// <summary>
     /// The program and arguments to uninstall quietly when possible: QuietUninstallString, MSI
-    /// product codes with /qn, Inno Setup (unins*.exe) /VERYSILENT, NSIS (uninst*.exe) /S;
+    /// product codes with /qn, Inno Setup (unins*.exe) /VERYSILENT, NSIS (uninst*.exe) /S _?=its folder
+    /// (last and unquoted: the uninstaller then runs in place and returns when it is done);
     /// otherwise the UninstallString as it is. ("", "") when the key has none.
     /// </summary>
     public static (string File, string Args) BuildUninstallCommand(string uninstall, string quiet)
@@ -352,7 +355,10 @@ public sealed partial class SystemConfigService
         if (Regex.IsMatch(exe, @"^unins\d") && !args.Contains("/VERYSILENT", StringComparison.OrdinalIgnoreCase))
             args = (args + " /VERYSILENT /SUPPRESSMSGBOXES /NORESTART").Trim();
         else if (exe.StartsWith("uninst") && !Regex.IsMatch(args, @"(^|\s)/S(\s|$)"))
-            args = (args + " /S").Trim();
+        {
+            var dir = file.LastIndexOfAny(['\\', '/']);
+            args = (args + " /S" + (dir > 0 ? " _?=" + file[..dir] : "")).Trim();
+        }
         return (file, args);
     }
 
@@ -416,8 +422,13 @@ public sealed partial class SystemConfigService
     {
         var names = LeftoverNames(app);
         var found = new List<string>();
-        if (!string.IsNullOrWhiteSpace(app.InstallLocation) && Directory.Exists(app.InstallLocation))
-            found.Add(Path.TrimEndingDirectorySeparator(app.InstallLocation));
+        // An InstallLocation that is a drive root or a shared folder is never offered for deletion.
+        var location = Path.TrimEndingDirectorySeparator(app.InstallLocation ?? "");
+        var shared = new[] { Environment.SpecialFolder.ProgramFiles, Environment.SpecialFolder.ProgramFilesX86, Environment.SpecialFolder.Windows, Environment.SpecialFolder.UserProfile }
+            .Select(f => Path.TrimEndingDirectorySeparator(Environment.GetFolderPath(f)));
+        if (location.Length > 0 && Directory.Exists(location) && Path.GetDirectoryName(location) is not null
+            && !shared.Contains(location, StringComparer.OrdinalIgnoreCase))
+            found.Add(location);
         foreach (var root in roots.Where(Directory.Exists).Distinct(StringComparer.OrdinalIgnoreCase))
         {
             string[] dirs;
