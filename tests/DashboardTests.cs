@@ -94,12 +94,12 @@ public class DashboardTests
         var sticks = new ObservableCollection<RamStickInfo>();
         typeof(DashboardViewModel).GetField("<RamSticks>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(vm, sticks);
         var columns = new List<int>();
-        for (var n = 0; n <= 8; n++)
+        foreach (var n in new[] { 0, 3, 5, 7 }) // one count per branch
         {
+            while (sticks.Count < n) sticks.Add(new RamStickInfo());
             columns.Add(vm.RamStickColumns);
-            sticks.Add(new RamStickInfo());
         }
-        Assert.Equal([1, 1, 2, 3, 4, 3, 3, 4, 4], columns);
+        Assert.Equal([1, 3, 3, 4], columns);
     }
 
     [Fact]
@@ -113,24 +113,6 @@ public class DashboardTests
         Assert.Equal(50, DashboardViewModel.WingetPercent("  ██████████▒▒▒▒▒  2.50 MB / 5.00 MB"));
         Assert.Equal(45, DashboardViewModel.WingetPercent("   45%"));
         Assert.Null(DashboardViewModel.WingetPercent("Found smartmontools [smartmontools.smartmontools]"));
-    }
-
-    [Fact]
-    public void Netsh_wlan_output_keeps_the_first_interface()
-    {
-        var w = SystemDashboardService.ParseWlanInterfaces([
-            "There is 2 interfaces on the system:", "",
-            "    Name                   : Wi-Fi",
-            "    SSID                   : NhaMinh_5G",
-            "    BSSID                  : aa:bb:cc:dd:ee:ff",
-            "    Signal                 : 92%",
-            "    Receive rate (Mbps)    : 866.7",
-            "    Name                   : Wi-Fi 2",
-            "    SSID                   : Other",
-        ]);
-        Assert.Equal("NhaMinh_5G", w["SSID"]);
-        Assert.Equal("aa:bb:cc:dd:ee:ff", w["BSSID"]);
-        Assert.Equal("866.7", w["Receive rate (Mbps)"]);
     }
 
     [Fact]

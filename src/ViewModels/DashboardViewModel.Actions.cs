@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using CommunityToolkit.Mvvm.Input;
 using GalvoTor.App.Helpers;
+using GalvoTor.Core.Helpers;
 using GalvoTor.Core.Services;
 
 namespace GalvoTor.App.ViewModels;

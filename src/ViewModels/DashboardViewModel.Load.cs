@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using GalvoTor.Core.Helpers;
 using GalvoTor.Core.Services;
 
 namespace GalvoTor.App.ViewModels;
@@ -220,7 +221,7 @@ public sealed partial class DashboardViewModel
         foreach (var (name, items) in new[] { ("Người dùng hiện tại (HKCU)", user), ("Toàn máy (HKLM)", machine) })
         {
             var on = items.Count(p => p.IsOn);
-            PolicyStatuses.Add(new PolicyStatusItem { Name = name, IsLocked = on > 0, StatusText = $"{on}/{items.Count} đang khóa" });
+            PolicyStatuses.Add(new PolicyStatusItem { Name = name, StatusText = $"{on}/{items.Count} đang khóa" });
         }
 
         foreach (var t in PolicyToggles) t.PropertyChanged -= OnPolicyToggleChanged;

@@ -1,4 +1,5 @@
 using Microsoft.UI.Dispatching;
+using GalvoTor.Core.Helpers;
 using GalvoTor.Core.Services;
 
 namespace GalvoTor.App.ViewModels;

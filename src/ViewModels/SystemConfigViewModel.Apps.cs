@@ -213,7 +213,7 @@ public sealed partial class SystemConfigViewModel
         LeftoverFileCount = Leftovers.Count - LeftoverRegCount;
         HasLeftovers = Leftovers.Count > 0;
         if (HasLeftovers)
-            LeftoverStatsText = $"{LeftoverRegCount} khóa Registry · {LeftoverFileCount} thư mục ({ByteSize.Text(Leftovers.Sum(i => i.SizeBytes))})";
+            LeftoverStatsText = $"{LeftoverRegCount} khóa Registry · {LeftoverFileCount} thư mục ({ByteSize.Format(Leftovers.Sum(i => i.SizeBytes))})";
     }
 
     [RelayCommand]

@@ -21,7 +21,6 @@ public sealed partial class SystemConfigViewModel
 
     /// <summary>scan, maintenance, app, dev or adv.</summary>
     [ObservableProperty] public partial string CleanGroup { get; set; } = "scan";
-    [ObservableProperty] public partial CleanConfirmInfo CleanConfirm { get; set; }
     [ObservableProperty] public partial bool ShowCleanConfirm { get; set; }
     [ObservableProperty] public partial string CleanConfirmText { get; set; } = "";
     [ObservableProperty] public partial string CleanConfirmWarnings { get; set; } = "";
@@ -60,7 +59,7 @@ public sealed partial class SystemConfigViewModel
         {
             var items = CleanTargets.Where(t => t.Group == group && (ShowRiskyCleanItems || !t.IsRisky)).ToList();
             var measured = items.Where(t => t.SizeBytes >= 0).ToList();
-            return measured.Count == 0 ? $"{items.Count} mục" : $"{items.Count} mục · {ByteSize.Text(measured.Sum(t => t.SizeBytes))}";
+            return measured.Count == 0 ? $"{items.Count} mục" : $"{items.Count} mục · {ByteSize.Format(measured.Sum(t => t.SizeBytes))}";
         }
         CleanGroupScanStat = Stat("scan");
         CleanGroupMaintenanceStat = Stat("maintenance");
@@ -90,7 +89,7 @@ public sealed partial class SystemConfigViewModel
             foreach (var g in AppCacheGroups)
                 g.SizeBytes = await _sys.MeasurePathsAsync(g.CachePaths, CancellationToken.None);
             var total = CleanTargets.Where(t => !t.IsRisky).Sum(t => Math.Max(0, t.SizeBytes));
-            AppendLog($"✅ Quét xong: {ByteSize.Text(total)} có thể dọn (mục an toàn và cân nhắc)");
+            AppendLog($"✅ Quét xong: {ByteSize.Format(total)} có thể dọn (mục an toàn và cân nhắc)");
         }
         catch (Exception ex)
         {
@@ -129,8 +128,7 @@ public sealed partial class SystemConfigViewModel
             return;
         }
         var info = BuildCleanConfirm(targets);
-        CleanConfirm = info;
-        CleanConfirmText = $"Dọn {info.ItemCount} mục · khoảng {ByteSize.Text(info.TotalBytes)}"
+        CleanConfirmText = $"Dọn {info.ItemCount} mục · khoảng {ByteSize.Format(info.TotalBytes)}"
             + (info.RiskyCount + info.ModerateCount > 0 ? $" · {info.RiskyCount} rủi ro, {info.ModerateCount} cần cân nhắc" : "")
             + (info.AppsToKill.Count > 0 ? $"\nSẽ đóng: {string.Join(", ", info.AppsToKill)}" : "");
         CleanConfirmWarnings = string.Join("\n", info.RiskWarnings.Select(w => "⚠️ " + w));
@@ -257,9 +255,9 @@ public sealed partial class SystemConfigViewModel
                 step.IsDone = true;
                 step.StateGlyph = "✓";
                 step.StateLabel = "Xong";
-                step.ResultText = ByteSize.Text(itemFreed) + (skipped > 0 ? $" · bỏ qua {skipped} file đang dùng" : "");
-                CleanItemFreedText = $"{t.Name}: {ByteSize.Text(itemFreed)}";
-                CleanFreedText = ByteSize.Text(freed);
+                step.ResultText = ByteSize.Format(itemFreed) + (skipped > 0 ? $" · bỏ qua {skipped} file đang dùng" : "");
+                CleanItemFreedText = $"{t.Name}: {ByteSize.Format(itemFreed)}";
+                CleanFreedText = ByteSize.Format(freed);
                 done = i + 1;
                 CleanProgressValue = done * 100.0 / targets.Count;
                 CleanEtaHint = done < targets.Count
@@ -268,7 +266,7 @@ public sealed partial class SystemConfigViewModel
                 AppendLog($"✅ {t.Name}: {step.ResultText}");
             }
             CleanPhaseTitle = "Hoàn tất dọn dẹp";
-            AppendLog($"✅ Xong: đã giải phóng {ByteSize.Text(freed)}");
+            AppendLog($"✅ Xong: đã giải phóng {ByteSize.Format(freed)}");
         }
         catch (OperationCanceledException)
         {
@@ -279,7 +277,7 @@ public sealed partial class SystemConfigViewModel
                 s.StateLabel = "Đã hủy";
             }
             CleanPhaseTitle = "Đã hủy dọn dẹp";
-            AppendLog($"⏹ Đã hủy · đã giải phóng {ByteSize.Text(freed)}");
+            AppendLog($"⏹ Đã hủy · đã giải phóng {ByteSize.Format(freed)}");
         }
         catch (Exception ex)
         {

@@ -2,13 +2,12 @@ namespace GalvoTor.Core.Helpers;
 
 public static class ByteSize
 {
-    /// <summary>"0 B", "512 KB", "12.3 MB", "1.50 GB".</summary>
-    public static string Text(long bytes)
+    /// <summary>1536 → "1.5 KB"; GB / TB keep one decimal.</summary>
+    public static string Format(double bytes)
     {
-        if (bytes <= 0) return "0 B";
-        if (bytes >= 1L << 30) return $"{bytes / (double)(1L << 30):0.00} GB";
-        if (bytes >= 1L << 20) return $"{bytes / (double)(1L << 20):0.0} MB";
-        if (bytes >= 1L << 10) return $"{bytes / (double)(1L << 10):0} KB";
-        return $"{bytes} B";
+        string[] units = ["B", "KB", "MB", "GB", "TB"];
+        var i = 0;
+        while (Math.Abs(bytes) >= 1024 && i < units.Length - 1) { bytes /= 1024; i++; }
+        return i == 0 ? $"{bytes:0} B" : $"{bytes:0.#} {units[i]}";
     }
 }

@@ -17,5 +17,5 @@ public sealed partial class AppCacheGroup : ObservableObject
     [ObservableProperty, NotifyPropertyChangedFor(nameof(SizeText))] private long sizeBytes = -1;
     [ObservableProperty] private bool isSelected = true;
 
-    public string SizeText => SizeBytes < 0 ? "—" : ByteSize.Text(SizeBytes);
+    public string SizeText => SizeBytes < 0 ? "—" : ByteSize.Format(SizeBytes);
 }

@@ -9,6 +9,5 @@ public sealed class BitLockerVolume
     public string Size { get; set; } = "";
     public string ConversionStatus { get; set; } = "";
     public string ProtectionStatus { get; set; } = "";
-    public string LockStatus { get; set; } = "";
     public double EncryptionPercent { get; set; }
 }

@@ -7,7 +7,6 @@ public sealed partial class BloatApp : ObservableObject
 {
     public string Name { get; init; } = "";
     public string PackageFullName { get; init; } = "";
-    public string PublisherId { get; init; } = "";
     public string Version { get; init; } = "";
     /// <summary>On the list of apps commonly removed (games, news, ads …).</summary>
     public bool IsRecommended { get; init; }

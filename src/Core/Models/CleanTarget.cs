@@ -31,5 +31,5 @@ public sealed partial class CleanTarget : ObservableObject
     [ObservableProperty, NotifyPropertyChangedFor(nameof(SizeText))] private long sizeBytes = -1;
     [ObservableProperty] private bool isSelected;
 
-    public string SizeText => SizeBytes < 0 ? "—" : ByteSize.Text(SizeBytes);
+    public string SizeText => SizeBytes < 0 ? "—" : ByteSize.Format(SizeBytes);
 }

@@ -10,5 +10,4 @@ public sealed class DriverEntry
     public string ClassName { get; init; } = "";
     /// <summary>Date and version as pnputil prints them, e.g. "06/21/2006 10.0.19041.1".</summary>
     public string Version { get; init; } = "";
-    public string SignerName { get; init; } = "";
 }

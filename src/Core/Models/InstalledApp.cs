@@ -12,7 +12,7 @@ public sealed class InstalledApp
     /// <summary>dd/MM/yyyy, or "" when the key has no InstallDate.</summary>
     public string InstallDate { get; init; } = "";
     public long EstimatedSizeKb { get; init; }
-    public string SizeText => EstimatedSizeKb > 0 ? ByteSize.Text(EstimatedSizeKb * 1024) : "—";
+    public string SizeText => EstimatedSizeKb > 0 ? ByteSize.Format(EstimatedSizeKb * 1024) : "—";
     public string UninstallString { get; init; } = "";
     public string QuietUninstallString { get; init; } = "";
     /// <summary>The app's own Uninstall key, e.g. HKLM\SOFTWARE\…\Uninstall\{GUID}.</summary>

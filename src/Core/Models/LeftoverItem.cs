@@ -11,7 +11,7 @@ public sealed partial class LeftoverItem : ObservableObject
     public string Path { get; init; } = "";
     public long SizeBytes { get; init; }
     public string KindText => IsRegistry ? "Registry" : "Thư mục";
-    public string SizeText => IsRegistry ? "" : ByteSize.Text(SizeBytes);
+    public string SizeText => IsRegistry ? "" : ByteSize.Format(SizeBytes);
 
     [ObservableProperty] private bool isSelected = true;
 }

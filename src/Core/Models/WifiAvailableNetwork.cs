@@ -7,11 +7,8 @@ public sealed class WifiAvailableNetwork
     /// <summary>Signal in percent (0–100) of the strongest access point.</summary>
     public int SignalPercent { get; init; }
     public string Authentication { get; init; } = "";
-    public string Encryption { get; init; } = "";
-    public string RadioType { get; init; } = "";
     public string Band { get; init; } = "";
     public string Channel { get; init; } = "";
-    public int BssidCount { get; init; }
 
     public string SignalText => $"{SignalPercent}%";
     public string DisplayName => string.IsNullOrEmpty(Ssid) ? "(mạng ẩn)" : Ssid;

@@ -8,12 +8,10 @@ public sealed class WifiInterfaceInfo
     public string PhysicalAddress { get; init; } = "";
     public string State { get; init; } = "";
     public string Ssid { get; init; } = "";
-    public string Bssid { get; init; } = "";
     public string Band { get; init; } = "";
     public string Channel { get; init; } = "";
     public string RadioType { get; init; } = "";
     public string Authentication { get; init; } = "";
-    public string Cipher { get; init; } = "";
     public string ReceiveRateMbps { get; init; } = "";
     public string TransmitRateMbps { get; init; } = "";
     public string Signal { get; init; } = "";

@@ -40,7 +40,6 @@ public partial interface ISystemConfigService
     Task<bool> SyncInternetTimeAsync(Action<string> log);
     bool SetLocalTime(DateTime time, Action<string> log);
 
-    string HostsPath { get; }
     string ReadHosts();
     void WriteHosts(string content);
 

@@ -44,7 +44,6 @@ public sealed class DiskUsage
 {
     public string Name { get; init; } = "";
     public string Label { get; init; } = "";
-    public string FileSystem { get; init; } = "";
     public long TotalBytes { get; init; }
     public long FreeBytes { get; init; }
     public double UsedPercent => TotalBytes > 0 ? Math.Round((TotalBytes - FreeBytes) * 100.0 / TotalBytes, 1) : 0;
@@ -77,7 +76,6 @@ public sealed class DiskHealthCard
     /// <summary>Remaining life 0–100 when the drive reports wear; null otherwise.</summary>
     public double? LifePercent { get; init; }
     public string LifeText => LifePercent is { } p ? $"Tuổi thọ còn {p:0}%" : "";
-    public bool IsOk => Tone == "ok";
 }
 
 public sealed class DevEnvVar
@@ -105,17 +103,4 @@ public sealed class PolicyStatusItem
 {
     public string Name { get; init; } = "";
     public string StatusText { get; init; } = "";
-    public bool IsLocked { get; init; }
-}
-
-public static class ByteSize
-{
-    /// <summary>1536 → "1.5 KB"; GB / TB keep one decimal.</summary>
-    public static string Format(double bytes)
-    {
-        string[] units = ["B", "KB", "MB", "GB", "TB"];
-        var i = 0;
-        while (Math.Abs(bytes) >= 1024 && i < units.Length - 1) { bytes /= 1024; i++; }
-        return i == 0 ? $"{bytes:0} B" : $"{bytes:0.#} {units[i]}";
-    }
 }

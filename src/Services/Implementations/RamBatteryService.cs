@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using GalvoTor.Core.Helpers;
 using GalvoTor.Core.Services;
 
 namespace GalvoTor.App.Services.Implementations;

@@ -53,8 +53,6 @@ public sealed partial class SystemConfigService
                 current.ConversionStatus = value;
             else if (key.Equals("Protection Status", StringComparison.OrdinalIgnoreCase))
                 current.ProtectionStatus = value;
-            else if (key.Equals("Lock Status", StringComparison.OrdinalIgnoreCase))
-                current.LockStatus = value;
         }
 
         return volumes;

@@ -251,7 +251,6 @@ public sealed partial class SystemConfigService
             {
                 Name = name,
                 PackageFullName = full,
-                PublisherId = Str(e, "PublisherId"),
                 Version = Str(e, "Version"),
                 NonRemovable = Bool(e, "NonRemovable") || Str(e, "SignatureKind") == "System",
                 IsRecommended = IsRecommendedBloat(name),
@@ -267,7 +266,7 @@ public sealed partial class SystemConfigService
     {
         var sb = new StringBuilder();
         var code = await RunPowerShellAsync(
-            "$ProgressPreference='SilentlyContinue'; Get-AppxPackage -AllUsers | Select-Object Name,PackageFullName,PublisherId," +
+            "$ProgressPreference='SilentlyContinue'; Get-AppxPackage -AllUsers | Select-Object Name,PackageFullName," +
             "@{n='Version';e={\"$($_.Version)\"}},NonRemovable,IsFramework,@{n='SignatureKind';e={\"$($_.SignatureKind)\"}} | ConvertTo-Json -Compress",
             l => sb.AppendLine(l), ct).ConfigureAwait(false);
         if (code != 0)

@@ -4,6 +4,7 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Text.Json;
 using System.Text.RegularExpressions;
+using GalvoTor.Core.Helpers;
 using GalvoTor.Core.Services;
 
 namespace GalvoTor.App.Services.Implementations;
@@ -46,7 +47,6 @@ public sealed class SystemDashboardService(IProcessRunner proc) : ISystemDashboa
             {
                 Name = d.Name.TrimEnd('\\'),
                 Label = d.VolumeLabel,
-                FileSystem = d.DriveFormat,
                 TotalBytes = d.TotalSize,
                 FreeBytes = d.TotalFreeSpace,
                 UsageText = $"Đã dùng {ByteSize.Format(used)} / {ByteSize.Format(d.TotalSize)} ({used * 100.0 / Math.Max(1, d.TotalSize):0}%)",
@@ -102,28 +102,14 @@ public sealed class SystemDashboardService(IProcessRunner proc) : ISystemDashboa
         };
         if (!wifi) return status;
 
-        var w = ParseWlanInterfaces(await _proc.LinesAsync("netsh.exe", "wlan show interfaces", ct).ConfigureAwait(false));
-        string Get(string key, string format = "{0}") => w.TryGetValue(key, out var v) && v != "" ? string.Format(format, v) : "";
+        var w = SystemConfigService.ParseWifiInterface(string.Join('\n', await _proc.LinesAsync("netsh.exe", "wlan show interfaces", ct).ConfigureAwait(false)));
+        if (w == null) return status;
+        static string Part(string v, string format) => v != "" ? string.Format(format, v) : "";
         return status with
         {
-            WifiLine = Get("SSID") != "" ? $"📶 {Get("SSID")} · sóng {Get("Signal")}" : "",
-            WifiDetail = string.Join(" · ", new[] { Get("Radio type"), Get("Band"), Get("Channel", "kênh {0}"), Get("Receive rate (Mbps)", "{0} Mbps") }.Where(x => x != "")),
+            WifiLine = w.Ssid != "" ? $"📶 {w.Ssid} · sóng {w.Signal}" : "",
+            WifiDetail = string.Join(" · ", new[] { w.RadioType, w.Band, Part(w.Channel, "kênh {0}"), Part(w.ReceiveRateMbps, "{0} Mbps") }.Where(x => x != "")),
         };
-    }
-
-    /// <summary>"Key : Value" pairs of the first interface in `netsh wlan show interfaces`.</summary>
-    public static Dictionary<string, string> ParseWlanInterfaces(IEnumerable<string> lines)
-    {
-        var d = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        foreach (var line in lines)
-        {
-            var m = Regex.Match(line, @"^\s*(\S.*?)\s+:\s(.*)$");
-            if (!m.Success) continue;
-            var key = m.Groups[1].Value.Trim();
-            if (d.ContainsKey(key)) break;
-            d[key] = m.Groups[2].Value.Trim();
-        }
-        return d;
     }
 
     // ── Developer variables ──

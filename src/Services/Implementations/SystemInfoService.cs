@@ -1,5 +1,6 @@
 using System.Management;
 using Microsoft.Win32;
+using GalvoTor.Core.Helpers;
 using GalvoTor.Core.Services;
 
 namespace GalvoTor.App.Services.Implementations;

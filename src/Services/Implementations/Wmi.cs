@@ -12,10 +12,10 @@ internal static class Wmi
         return searcher.Get().Cast<ManagementBaseObject>().ToList();
     }
 
-    /// <summary>Property as trimmed text; "" when missing or absent from this Windows version.</summary>
+    /// <summary>Property as trimmed text; "" when the object or property is missing or absent from this Windows version.</summary>
     public static string Str(this ManagementBaseObject o, string name)
     {
-        try { return o[name]?.ToString()?.Trim() ?? ""; }
+        try { return o?[name]?.ToString()?.Trim() ?? ""; }
         catch (ManagementException) { return ""; }
     }
 
