@@ -283,8 +283,8 @@ public sealed partial class PolicyViewModel : ObservableObject
         foreach (var item in Policies.Where(x => x.Id != "wmic").ToList())
             _policy.Set(item.Id, true, UseSystem);
 
-        // WMIC goes through DISM only when its state actually needs to change; then a full
-        // Reload re-reads every row.
+        // WMIC goes through DISM only when its state actually needs to change; either way a full
+        // Reload then re-reads every row.
         var wmic = Policies.FirstOrDefault(x => x.Id == "wmic");
         if (wmic is not null && !_advanced.IsWmicLocked())
         {
