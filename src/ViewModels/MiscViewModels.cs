@@ -71,12 +71,12 @@ public sealed partial class PolicyViewModel : ObservableObject
         RefreshStatusSummary(true);
     }
 
-    private void Reload()
+    private bool Reload()
     {
         // Interlocked.Exchange returns the previous value, so a Reload entered while another is
         // running (for example from a scope change raised during repopulation) is dropped, not
         // queued.
-        if (Interlocked.Exchange(ref _reloadGate, 1) == 1) return;
+        if (Interlocked.Exchange(ref _reloadGate, 1) == 1) return false;
 
         // Clearing and re-adding items can raise IsOn changes; this flag together with _reloadGate
         // makes Apply ignore them so loading never writes settings back.
@@ -91,6 +91,7 @@ public sealed partial class PolicyViewModel : ObservableObject
                 Policies.Add(item);
             }
             RefreshStatusSummary(true);
+            return true;
         }
         catch (Exception ex)
         {
@@ -108,6 +109,7 @@ public sealed partial class PolicyViewModel : ObservableObject
                 RefreshStatusSummary(true);
             }
             catch { }
+            return false;
         }
         finally
         {
@@ -271,9 +273,10 @@ public sealed partial class PolicyViewModel : ObservableObject
     [RelayCommand]
     private void Refresh()
     {
-        Reload();
-        // Set after Reload so it replaces the summary text with the refresh confirmation.
-        Status = $"↻ Đã đọc lại trạng thái hiện hữu · khóa {LockedCount}/{Policies.Count}";
+        // Set after a Reload that loaded the list, so it replaces the summary text with the refresh
+        // confirmation; a failed or skipped Reload keeps its own status.
+        if (Reload())
+            Status = $"↻ Đã đọc lại trạng thái hiện hữu · khóa {LockedCount}/{Policies.Count}";
     }
 
     [RelayCommand]

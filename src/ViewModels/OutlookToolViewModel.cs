@@ -86,9 +86,9 @@ public sealed partial class OutlookToolViewModel : ObservableObject
             {
                 try
                 {
-                    // Any enumeration failure, such as one unreadable subfolder, discards the
+                    // Unreadable subfolders are skipped; any other enumeration failure discards the
                     // whole result. The scan then reports that no files were found.
-                    return Directory.EnumerateFiles(SourcePath, "*.*", SearchOption.AllDirectories)
+                    return Directory.EnumerateFiles(SourcePath, "*.*", new EnumerationOptions { RecurseSubdirectories = true, IgnoreInaccessible = true, AttributesToSkip = 0 })
                         .Where(f =>
                         {
                             var ext = Path.GetExtension(f);
@@ -187,8 +187,8 @@ public sealed partial class OutlookToolViewModel : ObservableObject
                     continue;
                 }
 
-                // An existing file at the target is never overwritten. The copy is skipped and the
-                // link points at whatever file is already there.
+                // An existing file at the target is never overwritten nor linked to: it may be
+                // another file of the same name or a stale copy, so the item is skipped.
                 if (!File.Exists(target))
                 {
                     SetProgress((idx - 1) * 100.0 / selected.Count, $"Copy {item.Name}…", false);
@@ -197,6 +197,11 @@ public sealed partial class OutlookToolViewModel : ObservableObject
                         target,
                         AppendLog,
                         OnProgress);
+                }
+                else
+                {
+                    AppendLog("    Bỏ qua — đích đã có file cùng tên: " + target);
+                    continue;
                 }
 
                 if (File.Exists(backup))
@@ -283,12 +288,13 @@ public sealed partial class OutlookToolViewModel : ObservableObject
         {
             if (Directory.Exists(src))
             {
-                // Only .ost and .pst count as existing data here. With none found, the whole
+                // .ost, .pst and .nst count as existing data here. With none found, the whole
                 // folder is deleted because CreateSymbolicLink fails on a path that already
                 // exists.
                 var hasData = Directory.EnumerateFiles(src, "*.*", SearchOption.AllDirectories)
                     .Any(f => f.EndsWith(".ost", StringComparison.OrdinalIgnoreCase)
-                              || f.EndsWith(".pst", StringComparison.OrdinalIgnoreCase));
+                              || f.EndsWith(".pst", StringComparison.OrdinalIgnoreCase)
+                              || f.EndsWith(".nst", StringComparison.OrdinalIgnoreCase));
                 if (hasData)
                 {
                     AppendLog("[!] Đã có data — dùng chuyển file đã chọn.");

@@ -139,6 +139,7 @@ public sealed partial class PreviewFileViewModel : ObservableObject
 
         IsBusy = true;
         CanUnblock = false;
+        HasResults = false;
         Items.Clear();
         ProgressText = "Đang quét…";
         StatusText = "⏳ Đang quét file bị block (Zone.Identifier)…";

@@ -97,6 +97,10 @@ public sealed partial class WindowsRepairViewModel : ObservableObject
     [RelayCommand]
     private async Task RunRepairsAsync()
     {
+        // Like the packs, a call made while another run holds IsBusy is ignored.
+        if (IsBusy)
+            return;
+
         // The selection is copied before any await, so ticking boxes during a run does not change
         // what is repaired.
         var all = InternetOptions.Concat(HardwareOptions).Where(o => o.IsSelected).ToList();

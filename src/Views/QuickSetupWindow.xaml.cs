@@ -57,10 +57,10 @@ public sealed partial class QuickSetupWindow : Window
             Math.Min(520, display.WorkArea.Height - 48)));
 
         var size = appWindow.Size;
-        // Centers on the work area; Math.Max keeps the corner from going negative when the window
-        // is larger.
-        var left = Math.Max(0, (display.WorkArea.Width - size.Width) / 2);
-        var top = Math.Max(0, (display.WorkArea.Height - size.Height) / 2);
+        // Centers on the work area, offset by its origin; Math.Max keeps the corner inside the work
+        // area when the window is larger.
+        var left = display.WorkArea.X + Math.Max(0, (display.WorkArea.Width - size.Width) / 2);
+        var top = display.WorkArea.Y + Math.Max(0, (display.WorkArea.Height - size.Height) / 2);
         appWindow.Move(new Windows.Graphics.PointInt32(left, top));
         appWindow.Title = "Thiết lập nhanh Windows — TỰ LÀM IT";
     }
