@@ -15,7 +15,7 @@ using Microsoft.UI.Xaml.Markup;
 namespace GalvoTor.App.Views;
 
 // The half of the page the XAML compiler would have generated beside DashboardPage.cs and
-// DashboardPage.2.xaml.cs: named fields, Connect, the bindings object and its tracking.
+// DashboardPage.BindingUpdates.cs: named fields, Connect, the bindings object and its tracking.
 public sealed partial class DashboardPage
 {
     private InfoBar AlertBar;
