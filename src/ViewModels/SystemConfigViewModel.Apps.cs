@@ -6,7 +6,7 @@ using GalvoTor.Core.Models;
 
 namespace GalvoTor.App.ViewModels;
 
-/// <summary>Job 29 (Store bloatware) and job 30 (installed programs, uninstall and leftovers).</summary>
+/// <summary>Store bloatware, and installed programs with uninstall and leftovers.</summary>
 public sealed partial class SystemConfigViewModel
 {
     public ObservableCollection<BloatApp> Bloatware { get; } = [];

@@ -7,7 +7,7 @@ using GalvoTor.Core.Models;
 
 namespace GalvoTor.App.ViewModels;
 
-/// <summary>Job 28: cleanup targets in groups, risk filter, confirmation, run with activity steps; app caches.</summary>
+/// <summary>Cleanup targets in groups, risk filter, confirmation, run with activity steps; app caches.</summary>
 public sealed partial class SystemConfigViewModel
 {
     private CancellationTokenSource _cleanCts;

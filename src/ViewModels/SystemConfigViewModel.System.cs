@@ -7,7 +7,7 @@ using GalvoTor.Core.Services;
 
 namespace GalvoTor.App.ViewModels;
 
-/// <summary>Clock, name, taskbar, quick tools, hosts, specs, winget, security, Quick Assist (jobs 36–42).</summary>
+/// <summary>Clock, name, taskbar, quick tools, hosts, specs, winget, security, Quick Assist.</summary>
 public sealed partial class SystemConfigViewModel
 {
     private const string DateFormat = "dd/MM/yyyy HH:mm:ss";

@@ -10,7 +10,7 @@ using GalvoTor.Core.Services;
 
 namespace GalvoTor.App.ViewModels;
 
-/// <summary>Drivers, Wi-Fi, network, virtual memory, power (jobs 31–35).</summary>
+/// <summary>Drivers, Wi-Fi, network, virtual memory, power.</summary>
 public sealed partial class SystemConfigViewModel
 {
     public ObservableCollection<DriverEntry> Drivers { get; } = new();

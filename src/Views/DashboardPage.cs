@@ -16,7 +16,7 @@ using GalvoTor.App.ViewModels;
 namespace GalvoTor.App.Views
 {
     /// <summary>
-    /// DashboardPage.xaml-এর জন্য UI লজিক.
+    /// UI logic for DashboardPage.xaml.
     /// </summary>
     [global::WinRT.WinRTRuntimeClassName("Microsoft.UI.Xaml.IUIElementOverrides")]
     public sealed partial class DashboardPage : global::Microsoft.UI.Xaml.Controls.Page, global::Microsoft.UI.Xaml.Markup.IComponentConnector
