@@ -89,13 +89,7 @@ public sealed partial class OutlookToolViewModel : ObservableObject
                     // Unreadable subfolders are skipped; any other enumeration failure discards the
                     // whole result. The scan then reports that no files were found.
                     return Directory.EnumerateFiles(SourcePath, "*.*", new EnumerationOptions { RecurseSubdirectories = true, IgnoreInaccessible = true, AttributesToSkip = 0 })
-                        .Where(f =>
-                        {
-                            var ext = Path.GetExtension(f);
-                            return ext.Equals(".ost", StringComparison.OrdinalIgnoreCase)
-                                   || ext.Equals(".pst", StringComparison.OrdinalIgnoreCase)
-                                   || ext.Equals(".nst", StringComparison.OrdinalIgnoreCase);
-                        })
+                        .Where(IsDataFile)
                         .ToList();
                 }
                 catch
@@ -292,9 +286,7 @@ public sealed partial class OutlookToolViewModel : ObservableObject
                 // folder is deleted because CreateSymbolicLink fails on a path that already
                 // exists.
                 var hasData = Directory.EnumerateFiles(src, "*.*", SearchOption.AllDirectories)
-                    .Any(f => f.EndsWith(".ost", StringComparison.OrdinalIgnoreCase)
-                              || f.EndsWith(".pst", StringComparison.OrdinalIgnoreCase)
-                              || f.EndsWith(".nst", StringComparison.OrdinalIgnoreCase));
+                    .Any(IsDataFile);
                 if (hasData)
                 {
                     AppendLog("[!] Đã có data — dùng chuyển file đã chọn.");
@@ -455,10 +447,7 @@ public sealed partial class OutlookToolViewModel : ObservableObject
             return;
         }
 
-        var ext = Path.GetExtension(fullPath);
-        if (!ext.Equals(".ost", StringComparison.OrdinalIgnoreCase)
-            && !ext.Equals(".pst", StringComparison.OrdinalIgnoreCase)
-            && !ext.Equals(".nst", StringComparison.OrdinalIgnoreCase))
+        if (!IsDataFile(fullPath))
         {
             AppendLog("[LỖI] Chỉ nhận file .ost / .pst / .nst.");
             return;
@@ -486,6 +475,15 @@ public sealed partial class OutlookToolViewModel : ObservableObject
             Status = attr.HasFlag(FileAttributes.ReparsePoint) ? "✅ Đã Symlink" : "⚠️ Cần chuyển",
         });
         AppendLog("[+] Đã thêm file compact: " + info.Name);
+    }
+
+    /// <summary>Outlook data files: .ost, .pst and .nst.</summary>
+    private static bool IsDataFile(string path)
+    {
+        var ext = Path.GetExtension(path);
+        return ext.Equals(".ost", StringComparison.OrdinalIgnoreCase)
+               || ext.Equals(".pst", StringComparison.OrdinalIgnoreCase)
+               || ext.Equals(".nst", StringComparison.OrdinalIgnoreCase);
     }
 
     private void BeginProgress(string text)
