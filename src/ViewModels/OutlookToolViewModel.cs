@@ -183,20 +183,18 @@ public sealed partial class OutlookToolViewModel : ObservableObject
 
                 // An existing file at the target is never overwritten nor linked to: it may be
                 // another file of the same name or a stale copy, so the item is skipped.
-                if (!File.Exists(target))
-                {
-                    SetProgress((idx - 1) * 100.0 / selected.Count, $"Copy {item.Name}…", false);
-                    await _outlook.CopyFileWithProgressAsync(
-                        item.FullName,
-                        target,
-                        AppendLog,
-                        OnProgress);
-                }
-                else
+                if (File.Exists(target))
                 {
                     AppendLog("    Bỏ qua — đích đã có file cùng tên: " + target);
                     continue;
                 }
+
+                SetProgress((idx - 1) * 100.0 / selected.Count, $"Copy {item.Name}…", false);
+                await _outlook.CopyFileWithProgressAsync(
+                    item.FullName,
+                    target,
+                    AppendLog,
+                    OnProgress);
 
                 if (File.Exists(backup))
                     File.Delete(backup);
